@@ -3,16 +3,8 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Controls;
 using System.Windows.Interop;
-using static SolreRa.PositionsControl;
-using static SolreRa.MainWindow;
-using static SolreRa.Functions;
-using static SolreRa.Variables;
-using SolreRa.OpenTK1;
-using SolreRa.Scanner;
 using Point = System.Windows.Point;
 using Color = System.Windows.Media.Color;
-using SolreRa.Windows;
-using SolreRa.Extensions;
 
 namespace SolreRa
 {
