@@ -67,6 +67,21 @@ namespace SolreRa
                 KeyMoving.Focus();
         }
 
+        // Instrument list (and start-up buttons): load the chosen instrument's chart in the selected time frame
+        public void InstrumentList_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (InstrumentList.SelectedIndex == -1) return;
+
+            string instrument = (string)((ComboBoxItem)InstrumentList.SelectedItem).Tag;
+            if (instrument == null) return;
+
+            DefaultWorkspace();
+            Instrument = instrument;
+            HelloWindow.Visibility = Visibility.Hidden;
+
+            TimeFrameList_SelectionChanged(sender, e);
+        }
+
         public void ChangeTypeList(int index)
         {
             ChartTypeList.SelectedIndex = index;

@@ -7,7 +7,6 @@ using System.Net.Sockets;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Markup;
-using Orders_Flow_Charts;
 using System.ComponentModel.Design;
 using System.Printing;
 using System.Windows.Shell;
@@ -22,11 +21,8 @@ using Microsoft.Win32;
 using System.Xml.Linq;
 using System.Windows.Media.TextFormatting;
 using static System.Net.Mime.MediaTypeNames;
-using Orderflow_ChartLib;
-using TorraVia.Properties;
 using System.Windows.Shapes;
 using Path = System.IO.Path;
-using TorraVia;
 using System.Net.NetworkInformation;
 
 namespace SolreRa

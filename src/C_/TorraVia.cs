@@ -6,6 +6,9 @@ namespace SolreRa
 {
 public partial class TorraVia : Window, IComponentConnector
 {
+    // The view is built in code (TorraVia.View.cs), so there are no XAML connection ids to wire
+    void IComponentConnector.Connect(int connectionId, object target) { }
+
     #region DeltaMap
     private void Get_CellColorScheme(cell_background cell_colorstyle, int _AskCumulate, int _BidCumulate, bool _cell_is_currentprice, ref uint _cell_BG, ref uint _cell_Font, ref bool _cell_Bold)
     {

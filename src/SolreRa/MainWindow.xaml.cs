@@ -695,10 +695,5 @@ namespace SolreRa
 
 
 
-        public int StringSplit(string s, char d, ref string[] r)
-        {
-            r = s.Split(d);
-            return r.Length;
-        }
     }
 }

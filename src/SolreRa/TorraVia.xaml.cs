@@ -308,7 +308,7 @@ namespace SolreRa
 						_showvalue |= is_high && (ValuesToShow == ValueToShow.indicator_and_high || ValuesToShow == ValueToShow.high_values_only);
 
 						if (cell_bg == cell_background.ask_full_cell || cell_bg == cell_background.ask_or_bid_full_cell ||
-							cell_bg == cell_background.bid_full_cell || cell_bg == cell_background.delta_full_cell || cell_bg == cell_background.volumes_full_cell || cell_bg == cell_background.no_background)
+							cell_bg == cell_background.bid_full_cell || cell_bg == cell_background.delta_full_cell || cell_bg == cell_background.volumes_full_cell || cell_bg == cell_background.not_used)
 						{
 							FillRectangle(ref dc, posX + (cellcnt == 1 ? 1 : 0), gPriceY_m1 + 1, posX + (int)(_candle_area_width - 1), gPriceY_p1, color_bg);
 
@@ -448,7 +448,7 @@ namespace SolreRa
 							FillRectangle(ref dc, candle_posX_right - 4, gPriceY_m1 + 2, candle_posX_right - 2, gPriceY_p1 - 2, c.close < c.open ? Workspace.BearColor : Workspace.BullColor);
 
 						// setting up for candles drawing
-						if (CurrentChartType.candle_style == cell_style.none || CurrentChartType.candle_style == cell_style.candle_on_left || CurrentChartType.candle_style == cell_style.candle_on_right)
+						if (CurrentChartType.candle_style == cell_style.None || CurrentChartType.candle_style == cell_style.candle_on_left || CurrentChartType.candle_style == cell_style.candle_on_right)
 						{
 							if (GroupPriceValue(price) == GroupPriceValue(c.open) && c.close >= c.open)
 								candle_posY_bottom = gPriceY_p1;
@@ -532,7 +532,7 @@ namespace SolreRa
 
 
 			// candle style - candle left or candle right
-			if (CurrentChartType.candle_style == cell_style.none)
+			if (CurrentChartType.candle_style == cell_style.None)
 			{
 				int border_gap = 0;
 				if ((int)CurrentChartType.candle_spacing != 0)

@@ -23,7 +23,7 @@ namespace SolreRa
         {
             int newselection = ChartBuilder_SelectComboBox.SelectedIndex;
             if (newselection == -1) return;
-            ((TorraVia)System.Windows.Application.Current.MainWindow).SetCurrentChartTypeListIndex(newselection);
+            ((TorraVia)System.Windows.Application.Current.MainWindow).ChangeTypeList(newselection);
             ChartBuilder_Style();
 
             ChartType_Edit_Index = newselection;

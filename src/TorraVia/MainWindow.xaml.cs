@@ -462,10 +462,10 @@ namespace SolreRa
             LastClusterBidData.Clear();
             TorraVia.Workspace.BAR_CLUSTER_WIDTH *= CurrentChartType.number_of_cells;
 
-            IndicatorsMarketProfile_Restart();
-            IndicatorsImbalance_Restart();
-            UnfinishedAuction_Restart();
-            IndicatorsSummary_Restart();
+            IndicatorsMarketProfile_Restart(null);
+            IndicatorsImbalance_Restart(null);
+            UnfinishedAuction_Restart(null);
+            IndicatorsSummary_Restart(null);
             ResizeWorkspace(true);
         }
         public void ResetChartData()

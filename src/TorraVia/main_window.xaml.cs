@@ -588,5 +588,74 @@ namespace SolreRa
             }
         }
 
+
+		public void Alternative_IndicatorsImbalance_Restart(object reload)
+		{
+			IndicatorsImbalance_Restart(reload);
+		}
+
+		public void IndicatorsImbalance_Restart(object reload)
+		{
+			RegenerateClusters(0, IDX());
+
+			int i;
+			int Max = ArraySize(MyObjects);
+			bool redraw = false;
+			for (i = 0; i < Max; i++)
+			{ /* clean hidden imbalance marks */
+				if ((MyObjects[i].type == 30) ||       /* imbalance buy 2 or 3 ticks*/
+					(MyObjects[i].type == 32) ||       /* imbalance sell 2 or 3 ticks*/
+					(MyObjects[i].type == 40) ||       /* imbalance buy over 4 ticks*/
+					(MyObjects[i].type == 42) ||       /* imbalance sell over 4 ticks*/
+					(MyObjects[i].type == 50) ||       /* imbalance Alt buy 2 or 3 ticks*/
+					(MyObjects[i].type == 52) ||       /* imbalance Alt sell 2 or 3 ticks*/
+					(MyObjects[i].type == 60) ||       /* imbalance Alt buy over 4 ticks*/
+					(MyObjects[i].type == 62)          /* imbalance Alt sell over 4 ticks*/
+					)
+				{
+					if (((MyObjects[i].type == 30) || (MyObjects[i].type == 32) || (MyObjects[i].type == 50) || (MyObjects[i].type == 52)) && (!Imbalance_Show_onTheChart))
+					{
+						MyObjects[i] = MyObjects[Max - 1];
+						Array.Resize(ref MyObjects, Max - 1);
+						redraw = true;
+
+						Max--;
+						i--;
+					}
+					else if (((MyObjects[i].type == 40) || (MyObjects[i].type == 42) || (MyObjects[i].type == 60) || (MyObjects[i].type == 62)) && (!Alternative_Imbalance_Show))
+					{
+						MyObjects[i] = MyObjects[Max - 1];
+						Array.Resize(ref MyObjects, Max - 1);
+						redraw = true;
+
+						Max--;
+						i--;
+					}
+				}
+			}
+
+			if (redraw)
+			{
+				DrawCluster();
+			}
+			DrawBG();
+
+			if (reload != null)
+			{
+				ReDrawChart();
+			}
+		}
+
+		public void UnfinishedAuction_Restart(object reload)
+		{
+			RegenerateClusters(0, IDX());
+
+			DrawBG();
+
+			if (reload != null)
+			{
+				ReDrawChart();
+			}
+		}
     }
 }

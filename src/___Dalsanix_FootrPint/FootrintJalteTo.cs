@@ -7,7 +7,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using System.Windows.Threading;
 using System.Xml.Linq;
-using EvraLor;
 using Microsoft.Win32;
 using Xceed.Wpf.Toolkit;
 using System.Runtime.CompilerServices;

@@ -287,7 +287,7 @@ namespace SolreRa
             if (TorraVia.MarketProfileTip != null)
             { 
 
-                BitmapImage tempIMG = null;
+                BitmapSource tempIMG = null;
                 try
                 {
                   

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Security.Principal;
-using static SolreRa.GraphicsFunctions;
 
 namespace SolreRa
 {

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using EvraLor_DOM;
 
 namespace SolreRa
 {
@@ -49,7 +48,7 @@ namespace SolreRa
                     HeightLevel_Label.Content = Workspace.VerticalZoom.ToString();
 
                 if (IDXCount == -1) return;
-                RegenerateClusters(0, this.IDXCount, 0);
+                RegenerateClusters(0, IDXCount, 0);
                 PricePanel(true);
                 Workspace.OffsetX = center_point_idx * Workspace.BAR_CLUSTER_WIDTH - Workspace.Width / 2;
                 if (Workspace.OffsetX > IDXCount * Workspace.BAR_CLUSTER_WIDTH)
@@ -159,7 +158,7 @@ namespace SolreRa
                     if (FontLevel_Label != null)
                     FontLevel_Label.Content = Workspace.FontSize.ToString();
 
-            RegenerateClusters(0, this.IDXCount, cur_timeframe);
+            RegenerateClusters(0, IDXCount, cur_timeframe);
 
         Workspace.OffsetX = center_point_idx * Workspace.BAR_CLUSTER_WIDTH - Workspace.Width / 2;
                 if (Workspace.OffsetX > IDXCount * Workspace.BAR_CLUSTER_WIDTH)

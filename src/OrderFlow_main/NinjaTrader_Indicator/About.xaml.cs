@@ -6,7 +6,7 @@ using System.Windows.Controls;
 
 
 using static SolreRa.ExtensionMethods;
-using static TorraVia.TorraVia;
+using static SolreRa.TorraVia;
 
 namespace SolreRa
 {
@@ -257,10 +257,10 @@ namespace SolreRa
             ValueArea_Color = _ValueArea_Color;
 
 
-            ((TorraVia.TorraVia)Application.Current.MainWindow).Imbalance_Init_Indicator();
-            ((TorraVia.TorraVia)Application.Current.MainWindow).Alternative_Imbalance_Init_Indicator();
+            ((TorraVia)Application.Current.MainWindow).Imbalance_Init_Indicator();
+            ((TorraVia)Application.Current.MainWindow).Alternative_Imbalance_Init_Indicator();
 
-            ((TorraVia.TorraVia)Application.Current.MainWindow).UnfinishedAuction_Init_Indicator();
+            ((TorraVia)Application.Current.MainWindow).UnfinishedAuction_Init_Indicator();
 
             MainWindow_Calls(3);
             ImbalanceIndicatorSettings();

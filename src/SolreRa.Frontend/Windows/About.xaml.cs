@@ -1,16 +1,3 @@
-using EvraLor_COT_Disaggregated_Report;
-using EvraLor_COT_Report;
-using EvraLor_Fundamental_Calendar;
-using EvraLor_GEX;
-using EvraLor_OEA;
-using TorraVia;
-using TorraVia.DataStructures.MarketProfile;
-using TorraVia.MarketProfile;
-using EvraLor_RDAnalysis;
-using EvraLor_SpreadViewer;
-using EvraLor_Vix_Futures_Report;
-using EvraLor_Vix_Monitor;
-using EvraLor_Vix_Term_Structure;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,4 +1,3 @@
-using SolreRa.Models;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -7,7 +7,6 @@ using CheckBox = System.Windows.Controls.CheckBox;
 using System.Text.Json;
 using Microsoft.Win32;
 using System.Linq;
-using TorraVia;
 using System.Windows.Controls;
 using System.Windows.Media.Converters;
 
@@ -50,14 +49,14 @@ namespace SolreRa
                 MartkerProfileColorSettings();
                 SaveResetButtonState();
                 MainWindow_Calls(249);
-                ((TorraVia.TorraVia)Application.Current.MainWindow).Imbalance_Init_Indicator();
-                ((TorraVia.TorraVia)Application.Current.MainWindow).Imbalance_Indicator_Show(sender);
-                Settings_Imbalance_CustomMinStrike.Text = TorraVia.TorraVia.ImbalanceMajorValue.ToString();
-                ((TorraVia.TorraVia)Application.Current.MainWindow).Alternative_Imbalance_Indicator_Show(sender);
-                Settings_Alternative_Imbalance_CustomMinStrike.Text = TorraVia.TorraVia.Alternative_ImbalanceMajorValue.ToString();
-                ((TorraVia.TorraVia)Application.Current.MainWindow).UnfinishedAuction_Init_Indicator();
-                ((TorraVia.TorraVia)Application.Current.MainWindow).UnfinishedAuction_Indicator_Show(sender);
-                ((TorraVia.TorraVia)Application.Current.MainWindow).IndicatorsMarketProfile_Restart(sender);
+                ((TorraVia)Application.Current.MainWindow).Imbalance_Init_Indicator();
+                ((TorraVia)Application.Current.MainWindow).Imbalance_Indicator_Show(sender);
+                Settings_Imbalance_CustomMinStrike.Text = TorraVia.ImbalanceMajorValue.ToString();
+                ((TorraVia)Application.Current.MainWindow).Alternative_Imbalance_Indicator_Show(sender);
+                Settings_Alternative_Imbalance_CustomMinStrike.Text = TorraVia.Alternative_ImbalanceMajorValue.ToString();
+                ((TorraVia)Application.Current.MainWindow).UnfinishedAuction_Init_Indicator();
+                ((TorraVia)Application.Current.MainWindow).UnfinishedAuction_Indicator_Show(sender);
+                ((TorraVia)Application.Current.MainWindow).IndicatorsMarketProfile_Restart(sender);
                 MainWindow_Calls(11);
                 try
                 {

@@ -159,6 +159,40 @@ namespace SolreRa
         [global::System.Runtime.InteropServices.DllImport("User32", EntryPoint = "MonitorFromWindow")]
         internal static extern IntPtr MonitorFromWindow(IntPtr handle, int flags);
 
+        [global::System.Runtime.InteropServices.StructLayout(global::System.Runtime.InteropServices.LayoutKind.Sequential)]
+        public struct RECT
+        {
+            public int left, top, right, bottom;
+        }
+
+        [global::System.Runtime.InteropServices.StructLayout(global::System.Runtime.InteropServices.LayoutKind.Sequential)]
+        public class MONITORINFO
+        {
+            public int cbSize = global::System.Runtime.InteropServices.Marshal.SizeOf(typeof(MONITORINFO));
+            public RECT rcMonitor = new RECT();
+            public RECT rcWork = new RECT();
+            public int dwFlags = 0;
+        }
+
+        // WM_GETMINMAXINFO: a maximized window (WindowStyle None) covers the monitor's work area, not the task bar
+        private static void WmGetMinMaxInfo(IntPtr hwnd, IntPtr lParam)
+        {
+            MINMAXINFO mmi = (MINMAXINFO)global::System.Runtime.InteropServices.Marshal.PtrToStructure(lParam, typeof(MINMAXINFO));
+            IntPtr monitor = MonitorFromWindow(hwnd, 2);
+            if (monitor != IntPtr.Zero)
+            {
+                MONITORINFO monitorInfo = new MONITORINFO();
+                GetMonitorInfo(monitor, monitorInfo);
+                RECT rcWorkArea = monitorInfo.rcWork;
+                RECT rcMonitorArea = monitorInfo.rcMonitor;
+                mmi.ptMaxPosition.x = Math.Abs(rcWorkArea.left - rcMonitorArea.left);
+                mmi.ptMaxPosition.y = Math.Abs(rcWorkArea.top - rcMonitorArea.top);
+                mmi.ptMaxSize.x = Math.Abs(rcWorkArea.right - rcWorkArea.left);
+                mmi.ptMaxSize.y = Math.Abs(rcWorkArea.bottom - rcWorkArea.top);
+            }
+            global::System.Runtime.InteropServices.Marshal.StructureToPtr(mmi, lParam, true);
+        }
+
         private void TopPanel_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             Point point_up = e.GetPosition(TopPanel);

@@ -187,7 +187,7 @@ namespace SolreRa
             {
                 Workspace.OffsetX -= Workspace.Width;
                 PointToMiddleBar();
-                ReDrawChart( autosize: false);
+                ReDrawChart(false);
             }
             else
             {
@@ -206,7 +206,7 @@ namespace SolreRa
             int IDX = (Workspace.OffsetX + Workspace.Width / 2) / Workspace.BAR_CLUSTER_WIDTH;
             if (IDX > this.IDX())
                 IDX = this.IDX();
-            PricePanel(maxmin: true);
+            PricePanel(true);
 
             Workspace.OffsetY =
               (int)((decimal)Workspace.PRICE_HEIGHT *
@@ -235,7 +235,7 @@ namespace SolreRa
                 if (Workspace.OffsetX > IDX() * Workspace.BAR_CLUSTER_WIDTH)
                     Workspace.OffsetX = IDX() * Workspace.BAR_CLUSTER_WIDTH;
                     PointToMiddleBar();
-                ReDrawChart( autosize: false);
+                ReDrawChart(false);
                 AutoMode.Visibility = Visibility.Visible;
                 Online_Interactive = false;
             }
@@ -294,7 +294,7 @@ namespace SolreRa
                 RegenerateClusters(0, IDXCount);
                 RecalculateMarketProfile();
 
-                PricePanel( maxmin: true);
+                PricePanel(true);
                 Workspace.OffsetX = IDX * Workspace.BAR_CLUSTER_WIDTH - Workspace.Width / 2;
                 if (Workspace.OffsetX > IDXCount * Workspace.BAR_CLUSTER_WIDTH)
                     Workspace.OffsetX = IDXCount * Workspace.BAR_CLUSTER_WIDTH - Workspace.Width / 2;
@@ -371,7 +371,7 @@ namespace SolreRa
                 RegenerateClusters(0, IDXCount);
                 RecalculateMarketProfile();
 
-                PricePanel( maxmin: true);
+                PricePanel(true);
 
                 Workspace.OffsetX = IDX * Workspace.BAR_CLUSTER_WIDTH - Workspace.Width / 2;
                 if (Workspace.OffsetX > IDXCount * Workspace.BAR_CLUSTER_WIDTH)
@@ -553,7 +553,7 @@ namespace SolreRa
                     return;
 
                 RegenerateClusters(0, IDXCount);
-                PricePanel( maxmin: true);
+                PricePanel(true);
                 Workspace.OffsetX = IDX * Workspace.BAR_CLUSTER_WIDTH - Workspace.Width / 2;
                 if (Workspace.OffsetX > IDXCount * Workspace.BAR_CLUSTER_WIDTH)
                     Workspace.OffsetX = IDXCount * Workspace.BAR_CLUSTER_WIDTH - Workspace.Width / 2;

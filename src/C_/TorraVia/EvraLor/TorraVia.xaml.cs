@@ -847,5 +847,11 @@ namespace SolreRa
                 await Footprint_Subscribe(evralor_client, Instrument);
             }
         }
+
+        public int StringSplit(string s, char d, ref string[] r)
+        {
+            r = s.Split(d);
+            return r.Length;
+        }
     }
 }

@@ -14,8 +14,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Media.Animation;
 using Xceed.Wpf.Toolkit;
 using Brushes = System.Windows.Media.Brushes;
-using static SolreRa.Module.Trendlines;
-using static SolreRa.Chart;
 using System.Windows.Threading;
 
 namespace SolreRa

@@ -4,9 +4,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 
-using Expanse.Utils;
 
-using static SolreRa.SetVisualStudioWindow;
 using Rectangle = System.Windows.Shapes.Rectangle;
 using ComboBox = System.Windows.Controls.ComboBox;
 using TextBox = System.Windows.Controls.TextBox;

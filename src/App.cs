@@ -1,0 +1,18 @@
+using System;
+using System.Windows;
+
+namespace SolreRa
+{
+    // Starts the program: the TorraVia main window.
+    public class App : Application
+    {
+        [STAThread]
+        public static void Main()
+        {
+            App app = new App();
+            app.MainWindow = new TorraVia();
+            app.MainWindow.Show();
+            app.Run();
+        }
+    }
+}
