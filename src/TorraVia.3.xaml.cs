@@ -67,12 +67,13 @@ namespace SolreRa
                 KeyMoving.Focus();
         }
 
-        // Instrument list (and start-up buttons): load the chosen instrument's chart in the selected time frame
+        // Instrument list, crypto lists and start-up buttons: load the chosen instrument's chart in the selected time frame
         public void InstrumentList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (InstrumentList.SelectedIndex == -1) return;
+            ComboBox list = (sender == CryptoList || sender == CryptoListOnStartUp) ? (ComboBox)sender : InstrumentList;
+            if (list.SelectedIndex == -1) return;
 
-            string instrument = (string)((ComboBoxItem)InstrumentList.SelectedItem).Tag;
+            string instrument = (string)((ComboBoxItem)list.SelectedItem).Tag;
             if (instrument == null) return;
 
             DefaultWorkspace();
