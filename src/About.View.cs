@@ -341,9 +341,9 @@ namespace SolreRa
 	    LoadSave = AddPage(pages, out StackPanel loadSave);
 	    SaveCurrentSettings = AddButton(loadSave, SaveCurrentSettings_Click);
 	    ResetCurrentSettings = AddButton(loadSave, ResetCurrentSettings_Click);
-	    AddButton(loadSave, DefaultProfileButton_Click);
-	    AddButton(loadSave, SaveToFile_Click);
-	    AddButton(loadSave, LoadFromFile_Click);
+	    AddButton(loadSave, DefaultProfileButton_Click).Content = "Default profile";
+	    AddButton(loadSave, SaveToFile_Click).Content = "Save to file";
+	    AddButton(loadSave, LoadFromFile_Click).Content = "Load from file";
 
 	    // Chart builder
 	    ChartBuilder = AddPage(pages, out StackPanel chartBuilder);
@@ -366,9 +366,88 @@ namespace SolreRa
 	    ChartBuilder_ProfileBg = AddCheckBox(chartBuilder, ChangeProfileBgEnabledValue);
 
 	    // Keyboard map
-	    KeyboardSettings = AddPage(pages, out _);
+	    KeyboardSettings = AddPage(pages, out StackPanel keyboard);
+	    keyboard.Children.Add(new TextBlock { Margin = new Thickness(10), Text =
+		"Left / Right: scroll 2 bars    Up / Down: scroll prices    Page Up / Page Down: scroll a page\n" +
+		"Home / End: first / last bar    - / +: narrower / wider bars    / and *: tick multiplier\n" +
+		"1 ... 9, 0: chart type 1 ... 10    Enter: predefined settings    L: start-up panel\n" +
+		"I: indicators window    V: volume profile    D: delta profile    M: imbalance    N: alternative imbalance    U: unfinished auctions\n" +
+		"[ : cumulative delta    ] : delta min/max    Shift: horizontal line    \\ : vertical line    Ctrl: remove line\n" +
+		"Cancel: stop loading    Esc: end line drawing" });
 
-	    Content = root;
+	    NameControls();
+	    FillComboBoxes();
+	    Content = new ScrollViewer { Content = root };
+	}
+
+	// CommonValueChange switches on the sender's Name: each control is named after its field, and gets a caption
+	private void NameControls()
+	{
+	    foreach (System.Reflection.FieldInfo field in GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+	    {
+		if (!(field.GetValue(this) is Control control) || control.Parent == null) continue;
+		control.Name = field.Name;
+		if (control is ContentControl content && !(control is ComboBox))
+		{
+		    if (content.Content == null) content.Content = field.Name.ToCaption();
+		}
+		else if (control.Parent is Panel panel)
+		{
+		    panel.Children.Insert(panel.Children.IndexOf(control), new TextBlock { Text = field.Name.ToCaption() });
+		}
+	    }
+	}
+
+	// The items each combo box's SelectedIndex stands for (see CommonValueChange and the chart builder)
+	private void FillComboBoxes()
+	{
+	    string[] yes_no = { "Yes", "No" }, no_yes = { "No", "Yes" }, show_hide = { "Show", "Hide" };
+	    string[] gmt = new string[26];
+	    gmt[0] = "AUTO";
+	    for (int i = 1; i <= 25; i++) gmt[i] = "GMT " + (i - 13).ToString("+0;-0;0");
+	    string[] values = { "Not used", "Volume left", "Volume right", "Delta left", "Delta right", "Negative delta left", "Negative delta right",
+		"Positive delta left", "Positive delta right", "Ask x Bid", "Bid x Ask", "Ask left", "Ask right", "Bid left", "Bid right",
+		"Ask or bid left", "Ask or bid right", "No value" };
+	    string[] backgrounds = { "Not used", "Volumes full cell", "Delta full cell", "Ask full cell", "Bid full cell", "Volume profile left",
+		"Volume profile right", "Delta profile left", "Delta profile right", "Negative delta left", "Negative delta right",
+		"Positive delta left", "Positive delta right", "Ask profile left", "Ask profile right", "Bid profile left", "Bid profile right",
+		"Ask or bid left", "Ask or bid right", "Ask or bid full cell" };
+
+	    SetItems(gmt, Settings_MetaTrader_GMT);
+	    SetItems(new[] { "Volume", "Delta", "Ask x Bid", "Volume x Delta", "Bid x Ask", "Bid x Ask / VP", "Volumes and Profile",
+		"Bid x Ask / Delta Pr", "Bid x Ask Profile", "Volume Profile" }, Settings_ChartType);
+	    SetItems(new[] { "Current session", "Previous session", "Loaded chart" }, Settings_MaxValuesCalculationPeriod);
+	    SetItems(new[] { "All values", "Indicator only", "Indicator and high values", "High values only", "No values" }, Settings_ValuesToShow);
+	    SetItems(new[] { "Day", "Week", "Chart", "Custom" }, Settings_Profile_Data);
+	    SetItems(new[] { "Ask / bid ratio", "Zero side" }, Settings_Imbalance_TypeData, Settings_Alternative_Imbalance_Type_Data);
+	    SetItems(new[] { "Same price (ask = bid)", "Diagonal (ask above bid)" }, Settings_Imbalance_CalculateMode, Settings_Alternative_Imbalance_Calculate_Mode);
+	    SetItems(no_yes, Settings_ProfileGlobal, Settings_Cluster_Minor_Major_Font_Bold, Settings_Cluster_Above_Major_Font_Bold,
+		Settings_TopV_Font_Bold, Settings_EvraLor_Negative_FontBold, Settings_EvraLor_Positive_FontBold);
+	    SetItems(show_hide, Settings_VolumesIndicator, Settings_DeltaIndicator, Settings_CumDeltaIndicator, Settings_DeltaMinMaxIndicator,
+		Settings_DateIndicator, Settings_TimeIndicator, Settings_FooterVolumesHistIndicator, Settings_FooterVolumesIndicator,
+		Settings_FooterDeltaHistIndicator, Settings_FooterDeltaIndicator, Settings_FooterCumDeltaHistIndicator, Settings_FooterCumDeltaIndicator,
+		Settings_FooterDeltaMinMaxIndicator, Settings_FooterDateIndicator, Settings_FooterTimeIndicator);
+	    SetItems(yes_no, Settings_Maximize_Mode, Settings_Reverse_6C_to_USDCAD, Settings_Reverse_6J_to_USDJPY, Settings_Reverse_6M_to_USDMXN,
+		Settings_Reverse_6S_to_USDCHF, Settings_HorizontalLine_Until_Chart, Settings_LinesBetweenCells, Settings_GridValuesOnly,
+		Settings_CumDeltaResetNewDay, Settings_CumDeltaResetNewWeek, Settings_Imbalance_Show_OnTheChart, Settings_Imbalance_Line,
+		Settings_Keep_Imbalance_Lines, Settings_Imbalance_OnPeaks, Settings_Imbalance_Highlight_OnPOC, Settings_Imbalance_OuterBorder,
+		Settings_Imbalance_InnerBorder, Settings_Imbalance_Mark, Settings_Imbalance_Show_EmptyCell, Settings_Alternative_Imbalance_Show,
+		Settings_Alternative_Imbalance_Line, Settings_Alternative_Keep_Imbalance_Lines, Settings_Alternative_Imbalance_OnPeaks,
+		Settings_Alternative_Imbalance_Highlight_OnPOC, Settings_Unfinished_Auctions_Show, Settings_COT, Settings_Show_VAH_VAL,
+		Settings_Show_VAH_VAL_in_Profiles, Settings_VolumeProfile_Show, Settings_DeltaProfile_Show, Settings_VolumeProfile_HistogramMode,
+		Settings_DeltaProfile_HistogramMode, Settings_MarketProfile_ValueArea);
+	    SetItems(values[1..], ChartBuilder_Cell1ValueComboBox);
+	    SetItems(values, ChartBuilder_Cell2ValueComboBox, ChartBuilder_Cell3ValueComboBox);
+	    SetItems(backgrounds, ChartBuilder_Cell1BgComboBox, ChartBuilder_Cell2BgComboBox, ChartBuilder_Cell3BgComboBox);
+	    SetItems(new[] { "None", "Space 10%", "Space 20%", "Space 30%" }, ChartBuilder_CellSpacingComboBox);
+	    SetItems(new[] { "None", "Boxes on left", "Boxes on right", "Lines around", "Candle on left", "Candle on right" }, ChartBuilder_CellStyleComboBox);
+	    SetItems(new[] { "All cells", "Cell 1", "Cell 2", "Cell 3", "Cells 1 and 2", "Cells 2 and 3" }, ChartBuilder_ActualAreaComboBox);
+	}
+
+	private static void SetItems(string[] items, params ComboBox[] comboBoxes)
+	{
+	    foreach (ComboBox comboBox in comboBoxes)
+		foreach (string item in items) comboBox.Items.Add(item);
 	}
 
 	private static Canvas AddPage(Panel host, out StackPanel content)

@@ -20,6 +20,15 @@ namespace SolreRa
             return (uint)color.A << 24 | (uint)color.R << 16 | (uint)color.G << 8 | color.B;
         }
 
+        // A caption for a control that has none, from its name: "Settings_Cluster_Bull_Color" -> "Cluster Bull Color"
+        public static string ToCaption(this string name)
+        {
+            foreach (string prefix in new[] { "Settings_", "ChartBuilder_" })
+                if (name.StartsWith(prefix)) name = name.Substring(prefix.Length);
+            if (name.EndsWith("Button") && name.Length > 6) name = name.Substring(0, name.Length - 6);
+            return System.Text.RegularExpressions.Regex.Replace(name.Replace('_', ' '), "(?<=[a-z])(?=[A-Z])", " ").Trim();
+        }
+
         public static void Clear(this WriteableBitmap bitmap, Color color)
         {
             bitmap.FillRectangle(0, 0, bitmap.PixelWidth, bitmap.PixelHeight, color);

@@ -196,7 +196,7 @@ namespace SolreRa
         }
         private static Button NewTabButton(string name, RoutedEventHandler click)
         {
-            Button button = new Button { Name = name };
+            Button button = new Button { Name = name, Content = name.ToCaption() };
             button.Click += click;
             return button;
         }
@@ -209,14 +209,14 @@ namespace SolreRa
         }
         private static Slider NewSlider(string name, RoutedPropertyChangedEventHandler<double> valueChanged, MouseEventHandler mouseLeave)
         {
-            Slider slider = new Slider { Name = name };
+            Slider slider = new Slider { Name = name, Width = 150 };
             slider.ValueChanged += valueChanged;
             slider.MouseLeave += mouseLeave;
             return slider;
         }
         private static TextBox NewValueBox(string name, DependencyPropertyChangedEventHandler keyboardFocusChanged)
         {
-            TextBox box = new TextBox { Name = name };
+            TextBox box = new TextBox { Name = name, Width = 50 };
             box.IsKeyboardFocusedChanged += keyboardFocusChanged;
             return box;
         }
@@ -227,10 +227,16 @@ namespace SolreRa
         private static Canvas NewCanvas(string name, params UIElement[] children)
         {
             Canvas canvas = new Canvas { Name = name };
+            WrapPanel content = new WrapPanel { Width = 600, Margin = new Thickness(10) };
             foreach (UIElement child in children)
             {
-                canvas.Children.Add(child);
+                if (child is FrameworkElement element && !(child is Button) && !(child is Label))
+                {
+                    content.Children.Add(new TextBlock { Text = element.Name.ToCaption(), Margin = new Thickness(6, 4, 2, 4) });
+                }
+                content.Children.Add(child);
             }
+            canvas.Children.Add(content);
             return canvas;
         }
     }
