@@ -265,6 +265,7 @@ namespace SolreRa
             System.Windows.Controls.Grid.SetRow(Bg, 2);
             Bg.MouseDown += Bg_MouseDown;
             Bg.MouseMove += Bg_MouseMove;
+            Bg.MouseWheel += Bg_MouseWheel;
             MainImage = new Image();
             imgobj = new Image();
             imgobj.PreviewMouseUp += imgobj_PreviewMouseUp;

@@ -657,5 +657,224 @@ namespace SolreRa
 				ReDrawChart();
 			}
 		}
+
+		private void Bg_MouseWheel(object sender, MouseWheelEventArgs e) // бросает событие при прокрутке колёсика мыши
+		{
+			if (ticksize == 0) return;
+			int delta = e.Delta;
+			int volume = 0;
+			bool inverse = true;
+
+			if (delta > 0)
+			{
+				volume = (inverse == true) ? 2 : 1; // +
+			}
+			if (delta < 0)
+			{
+				volume = (inverse == true) ? 1 : 2; // -
+			}
+			if (volume == 1) /* vertical zoom out */
+			{
+				decimal previousY = Math.Round(Workspace.HighestPrice - ticksize * (Workspace.OffsetY + Workspace.Height / 2) / Workspace.PRICE_HEIGHT, DigitsAfterComa);
+
+				Workspace.VerticalZoom--;
+				if (Workspace.VerticalZoom < 1)
+				{
+					Workspace.VerticalZoom = 1;
+				}
+				Workspace.PRICE_HEIGHT = DEFAULT_PRICE_HEIGHT - (7 - Workspace.VerticalZoom) * 2;
+
+				if (Workspace.VerticalZoom == 1)
+				{
+					Workspace.FontSize = 0;
+				}
+				if (Workspace.VerticalZoom == 2)
+				{
+					Workspace.FontSize = 5;
+				}
+				if (Workspace.VerticalZoom > 2 & Workspace.VerticalZoom < 6)
+				{
+					Workspace.FontSize = 12 - (6 - Workspace.VerticalZoom) * 2;
+				}
+				if (Workspace.VerticalZoom >= 6 & Workspace.VerticalZoom <= 7)
+				{
+					Workspace.FontSize = 12;
+				}
+				if (Workspace.VerticalZoom >= 7)
+				{
+					Workspace.FontSize = 12 + (Workspace.VerticalZoom - 7) * 2;
+				}
+				if (Workspace.FontSize > 80)
+				{
+					Workspace.FontSize = 80;
+				}
+
+				int idx = (Workspace.OffsetX + Workspace.Width / 2) / Workspace.BAR_CLUSTER_WIDTH;/* center */
+				if (idx > IDX())
+				{
+					idx = IDX();
+				}
+
+				if (Workspace.HorizontZoom < 120)
+				{
+					Workspace.HorizontZoom -= 3;
+				}
+				else
+				{
+					Workspace.HorizontZoom = 119;
+				}
+				if (Workspace.HorizontZoom < 1)
+				{
+					Workspace.HorizontZoom = 1;
+				}
+
+				Workspace.BAR_CLUSTER_WIDTH = (DEFAULT_BAR_CLUSTER_WIDTH - (20 - Workspace.HorizontZoom) * 2) * ChartTypeMultiplier();
+				Workspace.OffsetX = idx * Workspace.BAR_CLUSTER_WIDTH - Workspace.Width / 2;
+				if (Workspace.OffsetX > IDX() * Workspace.BAR_CLUSTER_WIDTH)
+				{
+					Workspace.OffsetX = IDX() * Workspace.BAR_CLUSTER_WIDTH - Workspace.Width / 2;
+				}
+				if (Workspace.OffsetX < 0)
+				{
+					Workspace.OffsetX = 0;
+				}
+
+				if (WidthLevel_Label != null)
+				{
+					WidthLevel_Label.Content = Workspace.HorizontZoom.ToString();
+				}
+				if (HeightLevel_Label != null)
+				{
+					HeightLevel_Label.Content = Workspace.VerticalZoom.ToString();
+				}
+				if (FontLevel_Label != null)
+				{
+					FontLevel_Label.Content = Workspace.FontSize.ToString();
+				}
+
+				for (int i = 0; i <= IDX(); i++)
+				{ /* regenerate all data */
+					RegenerateClusters(i, i, 0);
+				}
+				
+				DrawBG();
+				PricePanel(true);
+				Workspace.OffsetY = (int)(Workspace.PRICE_HEIGHT * Math.Round((Math.Round(Workspace.HighestPrice - previousY + ticksize, DigitsAfterComa)) / ticksize) - Workspace.Height / 2);
+				if (Workspace.OffsetY < 0)
+				{
+					Workspace.OffsetY = 0;
+				}
+
+				ReDrawChart(true);
+			}
+			else if (volume == 2)
+			{
+
+				decimal previousY = Math.Round(Workspace.HighestPrice - ticksize * (Workspace.OffsetY + Workspace.Height / 2) / Workspace.PRICE_HEIGHT, DigitsAfterComa);
+
+				if (Workspace.HorizontZoom > 1)
+				{
+					Workspace.VerticalZoom++;
+				}
+
+				if (Workspace.VerticalZoom > 60)
+				{
+					Workspace.VerticalZoom = 60;
+				}
+				Workspace.PRICE_HEIGHT = DEFAULT_PRICE_HEIGHT - (7 - Workspace.VerticalZoom) * 2;
+
+				if (Workspace.VerticalZoom == 1)
+				{
+					Workspace.FontSize = 0;
+				}
+				if (Workspace.VerticalZoom == 2)
+				{
+					Workspace.FontSize = 5;
+				}
+				if (Workspace.VerticalZoom > 2 & Workspace.VerticalZoom < 6)
+				{
+					Workspace.FontSize = 12 - (6 - Workspace.VerticalZoom) * 2;
+				}
+				if (Workspace.VerticalZoom >= 6 & Workspace.VerticalZoom <= 7)
+				{
+					Workspace.FontSize = 12;
+				}
+				if (Workspace.VerticalZoom >= 7)
+				{
+					Workspace.FontSize = 12 + (Workspace.VerticalZoom - 7) * 2;
+				}
+				if (Workspace.FontSize > 80)
+				{
+					Workspace.FontSize = 80;
+				}
+
+				int idx = (Workspace.OffsetX + Workspace.Width / 2) / Workspace.BAR_CLUSTER_WIDTH;/* center */
+				if (idx > IDX())
+				{
+					idx = IDX();
+				}
+
+				if (Workspace.HorizontZoom > 1)
+				{
+					Workspace.HorizontZoom += 3;
+				}
+				else
+				{
+					Workspace.HorizontZoom = 2;
+				}
+
+				if (Workspace.HorizontZoom > 120)
+				{
+					Workspace.HorizontZoom = 120;
+				}
+
+				Workspace.BAR_CLUSTER_WIDTH = (DEFAULT_BAR_CLUSTER_WIDTH - (20 - Workspace.HorizontZoom) * 2) * ChartTypeMultiplier();
+				Workspace.OffsetX = idx * Workspace.BAR_CLUSTER_WIDTH - Workspace.Width / 2;
+
+				if (Workspace.OffsetX > IDX() * Workspace.BAR_CLUSTER_WIDTH)
+				{
+					Workspace.OffsetX = IDX() * Workspace.BAR_CLUSTER_WIDTH - Workspace.Width / 2;
+				}
+				if (Workspace.OffsetX < 0)
+				{
+					Workspace.OffsetX = 0;
+				}
+
+				if (WidthLevel_Label != null)
+				{
+					WidthLevel_Label.Content = Workspace.HorizontZoom.ToString();
+				}
+				if (HeightLevel_Label != null)
+				{
+					HeightLevel_Label.Content = Workspace.VerticalZoom.ToString();
+				}
+				if (FontLevel_Label != null)
+				{
+					FontLevel_Label.Content = Workspace.FontSize.ToString();
+				}
+
+				for (int i = 0; i <= IDX(); i++)
+				{ /* regenerate all data */
+					RegenerateClusters(i, i, 0);
+				}
+				DrawBG();
+				PricePanel(true);
+				Workspace.OffsetY = (int)(Workspace.PRICE_HEIGHT * Math.Round((Math.Round(Workspace.HighestPrice - previousY + ticksize, DigitsAfterComa)) / ticksize) - Workspace.Height / 2);
+				if (Workspace.OffsetY < 0)
+				{
+					Workspace.OffsetY = 0;
+				}
+				ReDrawChart(true);
+			}
+			/* up/down vertical arrows */
+			if (volume == 3)
+			{
+				PressUp();
+			}
+			if (volume == 4)
+			{
+				PressDown();
+			}
+		}
     }
 }
