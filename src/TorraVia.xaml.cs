@@ -79,6 +79,11 @@ namespace SolreRa
                 using (subkey = rk.OpenSubKey("Software\\EvraLor"))
                 {
                     PassSettingsToVar(subkey.GetValue("MetaTrader_GMT"), ref EvraLorApp_GMT);
+                    PassSettingsToVar(subkey.GetValue("FOOTPRINT_HISTORY_HOST"), ref FOOTPRINT_HISTORY_HOST);
+                    PassSettingsToVar(subkey.GetValue("FOOTPRINT_MASTER_HOST"), ref FOOTPRINT_MASTER_HOST);
+                    PassSettingsToVar(subkey.GetValue("FOOTPRINT_MASTER_PORT"), ref FOOTPRINT_MASTER_PORT);
+                    PassSettingsToVar(subkey.GetValue("Footprint_Online_Server"), ref Footprint_Online_Server);
+                    PassSettingsToVar(subkey.GetValue("Footprint_Online_Port"), ref Footprint_Online_Port);
                     PassSettingsToVar(subkey.GetValue("ChartType"), ref ChartType);
                     PassSettingsToVar(subkey.GetValue("MaxValues_Calculation_Period"), ref value);
                     MaxValues_Calculation_Period = (max_values_calculation)value;

@@ -120,8 +120,9 @@ namespace SolreRa
         public static NewChartTypeStruct CurrentChartType;
 
 
-        private const string FOOTPRINT_MASTER_HOST = "hub.feedsource.example";
-        private const int FOOTPRINT_MASTER_PORT = 25550;
+        private static string FOOTPRINT_HISTORY_HOST = "https://evralor.com";
+        private static string FOOTPRINT_MASTER_HOST = "hub.feedsource.example";
+        private static int FOOTPRINT_MASTER_PORT = 25550;
 
         public int evralor_clientid;
 

@@ -73,7 +73,7 @@ namespace SolreRa
                 DateTime dtCustomEndDate = end_time;
                 query_in_progress = true;
 
-                string host = "https://evralor.com";
+                string host = FOOTPRINT_HISTORY_HOST;
                 string script = "/scripts/global_footprint.php";
                 string query = host + script + "?symbol=" + Instrument + "&timeframe=" + Workspace.CURRENT_TIMEFRAME + "&instrument=" + Instrument + "&usertime=" + user_time.ToString("yyyy.MM.dd HH:mm") + "&lastloaded=" + lastloaded.ToString("yyyy.MM.dd HH:mm") + "&mtgmt=" + Workspace.CURRENT_APP_GMT + "&customstart=" + dtCustomStartDate.ToString("yyyy.MM.dd HH:mm") + "&customend=" + dtCustomEndDate.ToString("yyyy.MM.dd HH:mm") + "&company=TorraVia";
                 string received = "";
@@ -150,7 +150,7 @@ namespace SolreRa
                         end_time = end_time.AddDays((int)(end_time.DayOfWeek == 0 ? 7 : (end_time.DayOfWeek == DayOfWeek.Saturday ? 7 : 7)));
 
                         // Async Loading of Last 3 Days
-                        string host = "https://evralor.com";
+                        string host = FOOTPRINT_HISTORY_HOST;
                         string script = "/scripts/global_footprint.php";
                         if (Instrument != "")
                         {
