@@ -93,6 +93,9 @@ namespace SolreRa
 	{
 	    Closing += Window_Closing;
 	    ContentRendered += Window_ContentRendered;
+	    Title = "Settings";
+	    Width = 550;
+	    Height = 400;
 
 	    Grid root = new Grid();
 	    root.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
@@ -377,7 +380,7 @@ namespace SolreRa
 
 	    NameControls();
 	    FillComboBoxes();
-	    Content = new ScrollViewer { Content = root };
+	    Content = root;
 	}
 
 	// CommonValueChange switches on the sender's Name: each control is named after its field, and gets a caption
@@ -452,9 +455,11 @@ namespace SolreRa
 
 	private static Canvas AddPage(Panel host, out StackPanel content)
 	{
-	    content = new StackPanel();
+	    content = new StackPanel { Margin = new Thickness(10) };
 	    Canvas page = new Canvas { Visibility = Visibility.Hidden };
-	    page.Children.Add(content);
+	    ScrollViewer scroll = new ScrollViewer { Content = content };
+	    page.SizeChanged += (sender, e) => { scroll.Width = e.NewSize.Width; scroll.Height = e.NewSize.Height; };
+	    page.Children.Add(scroll);
 	    host.Children.Add(page);
 	    return page;
 	}

@@ -35,6 +35,9 @@ namespace SolreRa
         /**<summary>Builds the named controls of the window and hooks up their handlers</summary>*/
         public void InitializeComponent()
         {
+            Title = "Indicators";
+            Width = 550;
+            Height = 400;
             AboutButton = NewTabButton(nameof(AboutButton), AboutButton_Click);
             HeaderIndicatorsButton = NewTabButton(nameof(HeaderIndicatorsButton), HeaderIndicatorsButton_Click);
             ImbalanceButton = NewTabButton(nameof(ImbalanceButton), ImbalanceButton_Click);
@@ -227,7 +230,7 @@ namespace SolreRa
         private static Canvas NewCanvas(string name, params UIElement[] children)
         {
             Canvas canvas = new Canvas { Name = name };
-            WrapPanel content = new WrapPanel { Width = 600, Margin = new Thickness(10) };
+            WrapPanel content = new WrapPanel { Width = 510, Margin = new Thickness(10) };
             foreach (UIElement child in children)
             {
                 if (child is FrameworkElement element && !(child is Button) && !(child is Label))
