@@ -67,14 +67,18 @@ namespace SolreRa
                 KeyMoving.Focus();
         }
 
-        // Instrument list, crypto lists and start-up buttons: load the chosen instrument's chart in the selected time frame
+        // Instrument list, crypto lists and start-up buttons: load the chosen instrument's chart in the selected time frame;
+        // called from elsewhere (the settings window), reload the current instrument
         public void InstrumentList_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ComboBox list = (sender == CryptoList || sender == CryptoListOnStartUp) ? (ComboBox)sender : InstrumentList;
-            if (list.SelectedIndex == -1) return;
-
-            string instrument = (string)((ComboBoxItem)list.SelectedItem).Tag;
-            if (instrument == null) return;
+            string instrument = Instrument;
+            if (sender == InstrumentList || sender == CryptoList || sender == CryptoListOnStartUp)
+            {
+                ComboBox list = (ComboBox)sender;
+                if (list.SelectedIndex == -1) return;
+                instrument = (string)((ComboBoxItem)list.SelectedItem).Tag;
+            }
+            if (string.IsNullOrEmpty(instrument)) return;
 
             DefaultWorkspace();
             Instrument = instrument;
