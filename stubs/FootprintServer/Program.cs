@@ -53,9 +53,10 @@ static class FootprintServer
         int streamPort = args.Length > 2 ? int.Parse(args[2]) : 25951;
 
         var http = new HttpListener();
-        http.Prefixes.Add($"http://127.0.0.1:{httpPort}/");
         http.Prefixes.Add($"http://localhost:{httpPort}/");
         http.Start();
+        try { http.Prefixes.Add($"http://127.0.0.1:{httpPort}/"); }
+        catch (HttpListenerException) { } // Windows lets a user without rights listen on localhost only
         Task.Run(() => ServeHttp(http));
         foreach (var address in new[] { IPAddress.Loopback, IPAddress.IPv6Loopback })
         {
@@ -66,7 +67,7 @@ static class FootprintServer
             stream.Start();
             Task.Run(() => Accept(stream, Stream));
         }
-        Console.WriteLine($"Footprint server: history http://127.0.0.1:{httpPort}/scripts/global_footprint.php, lookup 127.0.0.1:{lookupPort}, stream 127.0.0.1:{streamPort}");
+        Console.WriteLine($"Footprint server: history http://localhost:{httpPort}/scripts/global_footprint.php, lookup 127.0.0.1:{lookupPort}, stream 127.0.0.1:{streamPort}");
         Thread.Sleep(Timeout.Infinite);
     }
 
