@@ -10,6 +10,7 @@ namespace SolreRa
         public static void Main()
         {
             App app = new App();
+            app.ShutdownMode = ShutdownMode.OnMainWindowClose;
             app.MainWindow = new TorraVia();
             app.MainWindow.Show();
             app.Run();

@@ -81,6 +81,7 @@ namespace SolreRa
             if (string.IsNullOrEmpty(instrument)) return;
 
             DefaultWorkspace();
+            ChartTypeList_SelectionChanged(sender, null);
             Instrument = instrument;
             HelloWindow.Visibility = Visibility.Hidden;
 

@@ -174,7 +174,7 @@ namespace SolreRa
             {
                 MenuMain.Children.Add(element);
             }
-            KeyMoving = new System.Windows.Controls.Label { Focusable = true };
+            KeyMoving = new System.Windows.Controls.Label { Focusable = true, IsHitTestVisible = false };
             TopPanel.Children.Add(MenuMain);
             TopPanel.Children.Add(KeyMoving);
             LayoutRoot.Children.Add(TopPanel);

@@ -445,7 +445,7 @@ namespace SolreRa
                     , DigitsAfterComa) / ticksize))
                     - (Workspace.Height / 2);
 
-                ResizeWorkspace();
+                ResizeWorkspace(true);
                 if (IDX != IDXCount)
                 {
                     AutoMode.Visibility = Visibility.Visible;
@@ -506,7 +506,7 @@ namespace SolreRa
                 , DigitsAfterComa) / ticksize))
                     - (Workspace.Height / 2);
 
-                ResizeWorkspace();
+                ResizeWorkspace(true);
                 if (IDX != IDXCount)
                 {
                     AutoMode.Visibility = Visibility.Visible;
@@ -568,7 +568,7 @@ namespace SolreRa
                 , DigitsAfterComa) / ticksize))
                     - (Workspace.Height / 2);
 
-                ResizeWorkspace();
+                ResizeWorkspace(true);
                 if (IDX != IDXCount)
                 {
                     AutoMode.Visibility = Visibility.Visible;

@@ -712,7 +712,7 @@ namespace SolreRa
                         UserNotAuthorized();
                         return;
                     }
-                    else if (got_access_denied)
+                    else if (got_access_denied && CheckAccess())
                     {
                         got_access_denied = false;
                         RefreshAuthorization();
