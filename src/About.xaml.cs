@@ -205,7 +205,7 @@ namespace SolreRa
                 settings.WriteLine(PrepareSettingToSave("Alternative_Imbalance_Show", TorraVia.Alternative_Imbalance_Show));
                 settings.WriteLine(PrepareSettingToSave("Alternative_Imbalance_Type_Data", TorraVia.Alternative_Source_Data));
                 settings.WriteLine(PrepareSettingToSave("Alternative_Imbalance_Calculate_Mode", TorraVia.Alternative_Imbalance_Calculate_Mode));
-                settings.WriteLine(PrepareSettingToSave("Alternative_Imbalance_Major_LowestValue", TorraVia.Alternative_ImbalanceMajorValue));
+                settings.WriteLine(PrepareSettingToSave("Alternative_Imbalance_Major_LowestValue", TorraVia.Alternative_Imbalance_Major_LowestValue));
                 settings.WriteLine(PrepareSettingToSave("Alternative_Imbalance_DefaultMinor", TorraVia.Alternative_ImbalanceMinorValue));
                 settings.WriteLine(PrepareSettingToSave("Alternative_Imbalance_DefaultMajor", TorraVia.Alternative_ImbalanceMajorValue));
                 settings.WriteLine(PrepareSettingToSave("Alternative_Imbalance_RatioK", (int)(TorraVia.Alternative_Imbalance_Current_RatioK * 10)));

@@ -131,14 +131,14 @@ namespace SolreRa
                     PassSettingsToVar(subkey.GetValue("Cluster_TopV_Font_Bold"), ref TorraVia.Workspace.FontVBold_TopMajor);
                     PassSettingsToVar(subkey.GetValue("EvraLor_NMax_Background"), ref TorraVia.Workspace.BackgroundDeltaNMaxColor, false);
                     PassSettingsToVar(subkey.GetValue("EvraLor_NMax_FontColor"), ref TorraVia.Workspace.FontDeltaNMaxColor, false);
-                    PassSettingsToVar(subkey.GetValue("EvraLor_Positive_FontBold"), ref TorraVia.Workspace.FontDBold_Positive);
+                    PassSettingsToVar(subkey.GetValue("EvraLor_Positive_FontBold"), ref TorraVia.Workspace.FontDBold_Negative);
                     PassSettingsToVar(subkey.GetValue("EvraLor_Negative_Background"), ref TorraVia.Workspace.BackgroundDeltaNColor, false);
                     PassSettingsToVar(subkey.GetValue("EvraLor_Negative_FontColor"), ref TorraVia.Workspace.FontDeltaNColor, false);
                     PassSettingsToVar(subkey.GetValue("EvraLor_Positive_Background"), ref TorraVia.Workspace.BackgroundDeltaPColor, false);
                     PassSettingsToVar(subkey.GetValue("EvraLor_Positive_FontColor"), ref TorraVia.Workspace.FontDeltaPColor, false);
                     PassSettingsToVar(subkey.GetValue("EvraLor_PMax_Background"), ref TorraVia.Workspace.BackgroundDeltaPMaxColor, false);
                     PassSettingsToVar(subkey.GetValue("EvraLor_PMax_FontColor"), ref TorraVia.Workspace.FontDeltaPMaxColor, false);
-                    PassSettingsToVar(subkey.GetValue("EvraLor_Negative_FontBold"), ref TorraVia.Workspace.FontDBold_Negative);
+                    PassSettingsToVar(subkey.GetValue("EvraLor_Negative_FontBold"), ref TorraVia.Workspace.FontDBold_Positive);
                     PassSettingsToVar(subkey.GetValue("TimePanel_Background"), ref TorraVia.Workspace.BackgroundColor_TimePanel, false);
                     PassSettingsToVar(subkey.GetValue("TimePanel_VolumeColor"), ref TorraVia.Workspace.FontColor_TimePanel, false);
                     PassSettingsToVar(subkey.GetValue("TimePanel_Separators"), ref TorraVia.Workspace.Separators_TimePanel, false);
@@ -248,7 +248,7 @@ namespace SolreRa
                     PassSettingsToVar(subkey.GetValue("Alternative_Imbalance_Color_ASK"), ref Alternative_Imbalance_Color_ASK, false);
                     PassSettingsToVar(subkey.GetValue("Alternative_Imbalance_Color_BID"), ref Alternative_Imbalance_Color_BID, false);
                     PassSettingsToVar(subkey.GetValue("Alternative_Imbalance_Line"), ref Alternative_Imbalance_Line);
-                    PassSettingsToVar(subkey.GetValue("Alternative_Keep_Imbalance_Lines"), ref _Keep_Alternative_Imbalance_Line);
+                    PassSettingsToVar(subkey.GetValue("Alternative_Keep_Imbalance_Lines"), ref Keep_Alternative_Imbalance_Line);
                     PassSettingsToVar(subkey.GetValue("Alternative_Imbalance_OnPeaks"), ref Alternative_Imbalance_OnPeaks);
                     PassSettingsToVar(subkey.GetValue("Alternative_Imbalance_Highlight_OnPOC"), ref Alternative_Imbalance_Highlight_OnPOC);
                     PassSettingsToVar(subkey.GetValue("Alternative_Imbalance_Highlight_OnPOC_Color"), ref Alternative_Imbalance_Highlight_OnPOC_Color, false);

@@ -48,7 +48,7 @@ namespace SolreRa
                 case "COT_Border":
                     ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.COT_Border, true);
                     break;
-                case "_ChartTimeFrame":
+                case "TimeFrame_in_Minutes":
                     int Time_Frame = 0;
                     ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref Time_Frame);
                     if (Time_Frame != 0)
@@ -73,7 +73,7 @@ namespace SolreRa
                     ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.Online_Bar);
                     break;
                 case "Reverse_6C_to_USDCAD":
-                    ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.Workspace.Reverse_6C_to_USDCAD);
+                    ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.Reverse_6C_to_USDCAD);
                     break;
                 case "Reverse_6J_to_USDJPY":
                     ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.Reverse_6J_to_USDJPY);
@@ -456,7 +456,7 @@ namespace SolreRa
                     ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.Imbalance_Highlight_OnPOC);
                     break;
                 case "Imbalance_Highlight_OnPOC_Color":
-                    ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.Imbalance_Highlight_OnPOC_Color, false);
+                    ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.Imbalance_Highlight_OnPOC_Color, true);
                     break;
 
                 case "Alternative_Imbalance_Show":
@@ -500,7 +500,7 @@ namespace SolreRa
                     ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.Alternative_Imbalance_Highlight_OnPOC);
                     break;
                 case "Alternative_Imbalance_Highlight_OnPOC_Color":
-                    ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.Alternative_Imbalance_Highlight_OnPOC_Color, false);
+                    ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.Alternative_Imbalance_Highlight_OnPOC_Color, true);
                     break;
 
                 case "Unfinished_Auctions_Show_":
@@ -552,10 +552,10 @@ namespace SolreRa
                 case "ProfilePointer_Color":
                     ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.ProfilePointer_Color, true);
                     break;
-                case "VolumeProfile_Width":
+                case "VolumeProfile_width":
                     ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.VolumeProfile_width);
                     break;
-                case "DeltaProfile_Width":
+                case "DeltaProfile_width":
                     ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.DeltaProfile_width);
                     break;
                 case "VolumeProfileBGColor":
@@ -574,7 +574,7 @@ namespace SolreRa
                     ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.MarketProfile_ValueAreaPercent);
                     break;
                 case "MarketProfileVABackground":
-                    ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.MarketProfileVABackground, false);
+                    ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.MarketProfileVABackground, true);
                     break;
                 case "HorizontalLine_Until_Chart":
                     ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.HorizontalLine_Until_Chart);
@@ -589,7 +589,7 @@ namespace SolreRa
                     ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.ValueAreaPercent);
                     break;
                 case "ValueArea_Color":
-                    ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.ValueArea_Color, false);
+                    ((TorraVia)Application.Current.MainWindow).PassSettingsToVar(value, ref TorraVia.ValueArea_Color, true);
                     break;
 
                 case "ChartType_1":

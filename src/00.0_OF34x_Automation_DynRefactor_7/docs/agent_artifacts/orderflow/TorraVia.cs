@@ -137,7 +137,7 @@ namespace SolreRa
                         registryKey.SetValue("NavigationPanel_Window_ActiveArea", NavigationPanel_Window_ActiveArea.ToString());
                         registryKey.SetValue("NagivationPanel_Window_ActiveRect", NagivationPanel_Window_ActiveRect.ToString());
                         registryKey.SetValue("NavigationPanel_Chart_Color", NavigationPanel_Chart_Color.ToString());
-                        registryKey.SetValue("NavigationPanel_PanelHeight", NavigationPanelHeight.ToString());
+                        registryKey.SetValue("NavigationPanel_Height", NavigationPanelHeight.ToString());
                         registryKey.SetValue("Horizontal_Line_Color1", _Horizontal_Line_Color1.ToString());
                         registryKey.SetValue("Horizontal_Line_Color2", _Horizontal_Line_Color2.ToString());
                         registryKey.SetValue("Horizontal_Line_Color3", _Horizontal_Line_Color3.ToString());
