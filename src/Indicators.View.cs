@@ -100,6 +100,7 @@ namespace SolreRa
             MajorMaxValue = NewLabel(nameof(MajorMaxValue));
             MajorMinValue = NewLabel(nameof(MajorMinValue));
             RatioSlider = NewSlider(nameof(RatioSlider), RatioSlider_ValueChanged, RatioSlider_MouseLeave);
+            RatioSlider.Minimum = 1.5; RatioSlider.Maximum = 10;
             RatioValue = NewValueBox(nameof(RatioValue), RatioValue_IsKeyboardFocusedChanged);
             ImbalanceMajorWarning = NewLabel(nameof(ImbalanceMajorWarning));
             ActivateOnChartButton = NewButton(nameof(ActivateOnChartButton), ActivateOnChartButton_Click, ActivateOnChartButton_MouseMove, ActivateOnChartButton_MouseLeave);
@@ -122,6 +123,7 @@ namespace SolreRa
             AltMajorMaxValue = NewLabel(nameof(AltMajorMaxValue));
             AltMajorMinValue = NewLabel(nameof(AltMajorMinValue));
             AltRatioSlider = NewSlider(nameof(AltRatioSlider), AltRatioSlider_ValueChanged, AltRatioSlider_MouseLeave);
+            AltRatioSlider.Minimum = 1.5; AltRatioSlider.Maximum = 30;
             AltRatioValue = NewValueBox(nameof(AltRatioValue), AltRatioValue_IsKeyboardFocusedChanged);
             AltImbalanceMajorWarning = NewLabel(nameof(AltImbalanceMajorWarning));
             AltActivateOnChartButton = NewButton(nameof(AltActivateOnChartButton), AltActivateOnChartButton_Click, AltActivateOnChartButton_MouseMove, AltActivateOnChartButton_MouseLeave);

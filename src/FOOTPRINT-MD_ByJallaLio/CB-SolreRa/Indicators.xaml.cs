@@ -226,7 +226,7 @@ namespace SolreRa
             ImbalanceMajorValue_Check();
 
             double k = Math.Round(((TorraVia)Application.Current.MainWindow).StringToDouble(RatioValue.Text), 1);
-            if (k != TorraVia.Imbalance_RatioK)
+            if (k != TorraVia.Imbalance_Current_RatioK)
             {
                 //Контроль ...
                 if (k > RatioSlider.Maximum) { k = RatioSlider.Maximum; }

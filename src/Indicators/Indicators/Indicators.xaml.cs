@@ -37,7 +37,7 @@ public partial class Indicators : Window
 
         double vt = Math.Round((double) (Application.Current.MainWindow as TorraVia).StringToDouble(AltRatioValue.Text), 1);
 
-        if (vt != TorraVia.Alternative_Imbalance_RatioK)
+        if (vt != TorraVia.Alternative_Imbalance_Current_RatioK)
         {
             if (vt > AltRatioSlider.Maximum)
                 vt = AltRatioSlider.Maximum;
