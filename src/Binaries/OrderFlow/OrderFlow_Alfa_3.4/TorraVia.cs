@@ -157,6 +157,8 @@ namespace SolreRa
         {
             if (ticksize == 0)
                 return;
+            if (this.IDX() == -1)
+                return;
 
             int IDX = 0;
             Workspace.OffsetX = 0;
