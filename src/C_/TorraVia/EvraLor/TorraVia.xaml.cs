@@ -260,6 +260,7 @@ namespace SolreRa
                 FOOTPRINT_ONLINE = new Socket(ipAddr.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
                 FOOTPRINT_ONLINE.Connect(localEndPoint);
                 FOOTPRINT_ONLINE.Blocking = false;
+                Footprint_PartialLine = "";
             }
             catch (SocketException)
             {
@@ -269,6 +270,8 @@ namespace SolreRa
             }
         }
 
+
+        private string Footprint_PartialLine = "";
 
         private async void GetFootprintOnlineStream()
         {
@@ -303,10 +306,11 @@ namespace SolreRa
             {
                 try
                 {
-                    var lines = received_text.Split('\n');
                     lock (Footprint_SocketData)
                     {
-                        for (int i = 0; i < lines.Count(); i++)
+                        var lines = (Footprint_PartialLine + received_text).Split('\n');
+                        Footprint_PartialLine = lines[lines.Length - 1];
+                        for (int i = 0; i < lines.Count() - 1; i++)
                         {
                             try
                             {
