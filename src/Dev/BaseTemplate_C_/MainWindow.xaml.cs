@@ -855,7 +855,7 @@ namespace SolreRa
             }
 
             int ci = ClusterINDEX(IDX);
-            if (ArraySize(Clusters) < ci)
+            if (ArraySize(Clusters) <= ci)
             {
                 return;
             }
