@@ -123,6 +123,7 @@ namespace SolreRa
 			if (Footer_CumDelta_Histogram == 1)
 			{
 				int mid_cumdel = (int)(maxCd - minCd);
+				if (mid_cumdel == 0) mid_cumdel = 1;
 				long delta = Clusters[ClusterINDEX(n)].total_ask - Clusters[ClusterINDEX(n)].total_bid;
 				long cellDeltaMax = Clusters[ClusterINDEX(n)].delta_max;
 				long cellDeltaMin = Clusters[ClusterINDEX(n)].delta_min;
