@@ -918,8 +918,8 @@ namespace SolreRa
             {
                 p.UnfBidAskRatio = Convert.ToDouble(AltRatioValue.Text);
                 AltRatioSlider.Value = p.UnfBidAskRatio;
-                RatioSlider.Value = p.UnfBidAskRatio;
-                RatioValue.Text = Convert.ToString(p.UnfBidAskRatio);
+                RatioSlider.Value = p.BidAskRatio;
+                RatioValue.Text = Convert.ToString(p.BidAskRatio);
                 p.WriteBackSettings();
             }
             if (hasChanged)
