@@ -309,8 +309,8 @@ namespace SolreRa
 										}
 										if (Footer_Date == 1)
 										{
-											LineVertical(ref drawingContext_timePanel, i * Workspace.BAR_CLUSTER_WIDTH - DrawFrom, Footer_DateIndicator_Yposition - 1, i * Workspace.BAR_CLUSTER_WIDTH - DrawFrom, Footer_DateIndicator_Yposition - 1 + Footer_DateIndicator_Height, Workspace.Separators_TimePanel, 0, 0);
-											FillRectangle(ref drawingContext_timePanel, i * Workspace.BAR_CLUSTER_WIDTH + 1 - DrawFrom, Footer_DateIndicator_Yposition, last_date + 4 + _x + 2, Footer_DateIndicator_Yposition - 1 + Footer_DateIndicator_Height, Workspace.BackgroundColor_TimePanel);
+											LineVertical(ref drawingContext_footerindicator, i * Workspace.BAR_CLUSTER_WIDTH - DrawFrom, Footer_DateIndicator_Yposition - 1, i * Workspace.BAR_CLUSTER_WIDTH - DrawFrom, Footer_DateIndicator_Yposition - 1 + Footer_DateIndicator_Height, Workspace.Separators_TimePanel, 0, 0);
+											FillRectangle(ref drawingContext_footerindicator, i * Workspace.BAR_CLUSTER_WIDTH + 1 - DrawFrom, Footer_DateIndicator_Yposition, last_date + 4 + _x + 2, Footer_DateIndicator_Yposition - 1 + Footer_DateIndicator_Height, Workspace.BackgroundColor_TimePanel);
 										}
 									}
 									if (Workspace.FontSize > 0)
