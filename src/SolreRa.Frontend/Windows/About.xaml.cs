@@ -208,7 +208,7 @@ namespace SolreRa
             if (set)                
             {
                 MessageBox.Show(Var_Desc + " value must be between " + MinValue.ToString() + " and " + MaxValue.ToString());
-                ReturnObject.Text = TorraVia.Workspace.FontSize.ToString();
+                ReturnObject.Text = Workspace_Var.ToString();
             }
             return false;
         }
@@ -240,7 +240,7 @@ namespace SolreRa
             if (set)                
             {
                 MessageBox.Show(Var_Desc + " value must be between " + MinValue.ToString() + " and " + MaxValue.ToString());
-                ReturnObject.Text = TorraVia.Workspace.FontSize.ToString();
+                ReturnObject.Text = Workspace_Var.ToString();
             }
             return false;
         }
