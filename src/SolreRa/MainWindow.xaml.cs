@@ -492,7 +492,11 @@ namespace SolreRa
                 try
                 {
                     SolreRa.MainWindow.Client.CancelPendingRequests();
-                    HttpResponseMessage response = SolreRa.MainWindow.Client.GetAsync(history_request).Result;
+                    Task<HttpResponseMessage> requestTask = Task.Run(() => SolreRa.MainWindow.Client.GetAsync(history_request));
+                    DispatcherFrame requestFrame = new DispatcherFrame();
+                    requestTask.ContinueWith(t => requestFrame.Continue = false);
+                    Dispatcher.PushFrame(requestFrame);
+                    HttpResponseMessage response = requestTask.Result;
                     if (response.IsSuccessStatusCode)
                     {
                         responce = response.Content.ReadAsStringAsync().Result;
