@@ -689,7 +689,7 @@ namespace SolreRa
 		break;
 
 		case "Settings_ChartCellHeightZoom":
-		    TextBoxControl.Text = (Math.Max(10, TextBoxControl.Text.ToInt() / 10.0 + 0.5) * 10).ToInt().ToString();
+		    TextBoxControl.Text = Math.Max(10, (int)Math.Floor(TextBoxControl.Text.ToInt() / 10.0 + 0.5) * 10).ToString();
 		    if (TextBoxControl.Text.ToInt() != Settings.ChartCellHeightZoom)
 		    {
 			ApplyCommonSettings(this);
@@ -699,7 +699,7 @@ namespace SolreRa
 		break;
 
 		case "Settings_ChartCellFontZoom":
-		    TextBoxControl.Text = (Math.Max(10, TextBoxControl.Text.ToInt() / 10.0 + 0.5) * 10).ToInt().ToString();
+		    TextBoxControl.Text = Math.Max(10, (int)Math.Floor(TextBoxControl.Text.ToInt() / 10.0 + 0.5) * 10).ToString();
 		    if (TextBoxControl.Text.ToInt() != Settings.ChartCellFontZoom)
 		    {
 			ApplyCommonSettings(this);
@@ -1013,7 +1013,8 @@ namespace SolreRa
 
 	    currentDataStrings = currentDataStrings.Replace("<?xml version=\"1.0\" encoding=\"utf-8\" ?>", "");
 
-	    currentDataStrings = currentDataStrings.Replace(currentDataStrings.Substring(currentDataStrings.LastIndexOf("<add name=\"MarketProfile0\""), currentDataStrings.LastIndexOf("</SolreRa.Properties.Settings>") - currentDataStrings.LastIndexOf("<add name=\"MarketProfile0\"")), "");
+	    if (currentDataStrings.LastIndexOf("<add name=\"MarketProfile0\"") >= 0)
+		currentDataStrings = currentDataStrings.Replace(currentDataStrings.Substring(currentDataStrings.LastIndexOf("<add name=\"MarketProfile0\""), currentDataStrings.LastIndexOf("</SolreRa.Properties.Settings>") - currentDataStrings.LastIndexOf("<add name=\"MarketProfile0\"")), "");
 
 	    string FilePath = Path.Combine(Directory.GetCurrentDirectory(), ProgramName + ".exe.config");
 
@@ -1026,7 +1027,7 @@ namespace SolreRa
 		    int pos1 = text.IndexOf("<userSettings>");
 		    int pos2 = text.IndexOf("</userSettings>");
 
-		    if (pos1 >= 0 && pos2 > pos1) text = text.Replace(text.Substring(pos1, pos2 + 15 - pos1), currentDataStrings);
+		    if (pos1 >= 0 && pos2 > pos1) text = text.Replace(text.Substring(pos1, pos2 + 15 - pos1), "<userSettings>" + currentDataStrings + "</userSettings>");
 		    else return;
 
 		    File.WriteAllText(FilePath, text);
@@ -1090,8 +1091,8 @@ namespace SolreRa
 
 	private void SaveCurrentSettings_Click(object sender, RoutedEventArgs e)
 	{
-	    Functions.Save();
 	    Settings.Upgrade();
+	    Functions.Save();
 	    Settings.Save();
 	}
 
