@@ -189,6 +189,10 @@ namespace SolreRa
 		private void LoadButton_Click(object sender, RoutedEventArgs e) /* Download Selected Date */
 		{
 			DateTime? date = CalendarObj.SelectedDate;
+			if (!date.HasValue)
+			{
+				return;
+			}
 			CalendarObject.Visibility = System.Windows.Visibility.Hidden;
 
 			ResetChartData();
