@@ -526,13 +526,13 @@ namespace SolreRa
                         {
                             if (_BidCumulate > 0)
                                 Imbalance_Set(1,
-                                    (_AskCumulate / _BidCumulate) >= Imbalance_Current_RatioK &&
+                                    ((double)_AskCumulate / _BidCumulate) >= Imbalance_Current_RatioK &&
                                     _AskCumulate >= Imbalance_CustomMinStrike &&
                                     _BidCumulate >= Imbalance_CustomMinorStrike ? 1 : 0);
 
                             if (_AskCumulate > 0)
                                 Imbalance_Set(2,
-                                    (_BidCumulate / _AskCumulate) >= Imbalance_Current_RatioK &&
+                                    ((double)_BidCumulate / _AskCumulate) >= Imbalance_Current_RatioK &&
                                     _BidCumulate >= Imbalance_CustomMinStrike &&
                                     _AskCumulate >= Imbalance_CustomMinorStrike ? 2 : 0);
 
@@ -548,12 +548,12 @@ namespace SolreRa
                         {
                             if (_BidCumulate > 0)
                                 Imbalance_Set(1,
-                                    (_LastAskCumulate / _BidCumulate) >= Imbalance_Current_RatioK &&
+                                    ((double)_LastAskCumulate / _BidCumulate) >= Imbalance_Current_RatioK &&
                                     _LastAskCumulate >= Imbalance_CustomMinStrike &&
                                     _BidCumulate >= Imbalance_CustomMinorStrike ? 1 : 0);
 
                             if (_LastAskCumulate > 0)
-                                Imbalance_Set(2, (_BidCumulate / _LastAskCumulate) >= Imbalance_Current_RatioK &&
+                                Imbalance_Set(2, ((double)_BidCumulate / _LastAskCumulate) >= Imbalance_Current_RatioK &&
                                     _BidCumulate >= Imbalance_CustomMinStrike &&
                                     _LastAskCumulate >= Imbalance_CustomMinorStrike ? 2 : 0);
 
@@ -620,13 +620,13 @@ namespace SolreRa
 
                             if (_BidCumulate > 0)
                                 Alternative_Imbalance_Set(1,
-                                    _AskCumulate / _BidCumulate >= Alternative_Imbalance_Current_RatioK &&
+                                    (double)_AskCumulate / _BidCumulate >= Alternative_Imbalance_Current_RatioK &&
                                     _AskCumulate >= Alternative_Imbalance_CustomMinStrike &&
                                     _BidCumulate >= Alternative_Imbalance_CustomMinorStrike ? 1 : 0);
 
                             if (_AskCumulate > 0)
                                 Alternative_Imbalance_Set(2,
-                                    _BidCumulate / _AskCumulate >= Alternative_Imbalance_Current_RatioK &&
+                                    (double)_BidCumulate / _AskCumulate >= Alternative_Imbalance_Current_RatioK &&
                                     _BidCumulate >= Alternative_Imbalance_CustomMinStrike &&
                                     _AskCumulate >= Alternative_Imbalance_CustomMinorStrike ? 2 : 0);
 
@@ -643,13 +643,13 @@ namespace SolreRa
 
                             if (_BidCumulate > 0)
                                 Alternative_Imbalance_Set(1,
-                                _LastAskCumulate / _BidCumulate >= Alternative_Imbalance_Current_RatioK &&
+                                (double)_LastAskCumulate / _BidCumulate >= Alternative_Imbalance_Current_RatioK &&
                                 _LastAskCumulate >= Alternative_Imbalance_CustomMinStrike &&
                                 _BidCumulate >= Alternative_Imbalance_CustomMinorStrike ? 1 : 0);
 
                             if (_LastAskCumulate > 0)
                                 Alternative_Imbalance_Set(2,
-                                _BidCumulate / _LastAskCumulate >= Alternative_Imbalance_Current_RatioK &&
+                                (double)_BidCumulate / _LastAskCumulate >= Alternative_Imbalance_Current_RatioK &&
                                 _BidCumulate >= Alternative_Imbalance_CustomMinStrike &&
                                 _LastAskCumulate >= Alternative_Imbalance_CustomMinorStrike ? 2 : 0);
 
