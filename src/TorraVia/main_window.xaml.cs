@@ -136,7 +136,7 @@ namespace SolreRa
             if (CalendarObject.Visibility == Visibility.Visible)
             {
 
-                CalendarObj.DisplayDateEnd = System.DateTime.Now.AddMonths(1).AddDays(-System.DateTime.Now.Day);
+                CalendarObj.DisplayDateEnd = System.DateTime.Now.AddDays(1 - System.DateTime.Now.Day).AddMonths(1).AddDays(-1);
                 CalendarObj.SelectedDate = (TorraVia.Workspace.MinTime != System.DateTime.MinValue ? TorraVia.Workspace.MinTime : TorraVia.Workspace.StartDate);
                 CalendarObj.DisplayDate = (TorraVia.Workspace.MinTime != System.DateTime.MinValue ? TorraVia.Workspace.MinTime : TorraVia.Workspace.StartDate);
 
@@ -163,6 +163,7 @@ namespace SolreRa
         void LoadButton_Click(object sender, RoutedEventArgs args)
         {
             var start = CalendarObj.SelectedDate;
+            if (!start.HasValue) return;
             CalendarObject.Visibility = Visibility.Collapsed;
             ResetChartData();
             TorraVia.Workspace.StartDate = start.Value;
