@@ -137,6 +137,7 @@ namespace SolreRa
             double PRICE_HEIGHT_NAV;
 
             int ActualWidth = (int)NavBg.ActualWidth - 140;
+            if (ActualWidth < 1) return;
 
             if (redraw || (Workspace.NavPanelWidth != ActualWidth))
             {
