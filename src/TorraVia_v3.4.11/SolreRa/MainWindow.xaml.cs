@@ -535,10 +535,10 @@ namespace SolreRa
         {
             if (indicators != null)
             {
-                if (DeltaProfile_Show_onTheChart)
-                    indicators.DeltaProfileOnButton_Click(sender, null);
+                if (MarketProfile_Show_onTheChart)
+                    indicators.VolumeProfileOnButton_Click(sender, null);
                 else
-                    indicators.DeltaProfileOffButton_Click(sender, null);
+                    indicators.VolumeProfileOffButton_Click(sender, null);
             }
             else
             {
