@@ -94,7 +94,7 @@ namespace SolreRa
 
             if (Footer_CumDelta_Histogram == 1)
             {
-                var dmed = (int)(maxCd - minCd);
+                var dmed = (int)(maxCd - minCd) == 0 ? 1 : (int)(maxCd - minCd);
                 var dstart = x.total_delta;
                 var dmaxstart = x.max_delta;
                 var dminstart = x.min_delta;
