@@ -106,7 +106,7 @@ namespace SolreRa
                 Workspace.HorizontZoom = 17;
                 Workspace.VerticalZoom = 6;
                 Workspace.FontSize = 13;
-                Workspace.BAR_CLUSTER_WIDTH = DEFAULT_BAR_CLUSTER_WIDTH - (20 - Workspace.HorizontZoom) * ChartTypeMultiplier();
+                Workspace.BAR_CLUSTER_WIDTH = (DEFAULT_BAR_CLUSTER_WIDTH - (20 - Workspace.HorizontZoom) * 2) * ChartTypeMultiplier();
                 Workspace.PRICE_HEIGHT = DEFAULT_PRICE_HEIGHT - (7 - Workspace.VerticalZoom) * 2;
             }
                     if (PreDefined_Mode == 2) 
@@ -114,7 +114,7 @@ namespace SolreRa
                         Workspace.HorizontZoom = 13;
                         Workspace.VerticalZoom = 4;
                         Workspace.FontSize = 11;
-                        Workspace.BAR_CLUSTER_WIDTH = DEFAULT_BAR_CLUSTER_WIDTH - (20 - Workspace.HorizontZoom) * ChartTypeMultiplier();
+                        Workspace.BAR_CLUSTER_WIDTH = (DEFAULT_BAR_CLUSTER_WIDTH - (20 - Workspace.HorizontZoom) * 2) * ChartTypeMultiplier();
                         Workspace.PRICE_HEIGHT = DEFAULT_PRICE_HEIGHT - (7 - Workspace.VerticalZoom) * 2;
                     }
             if (PreDefined_Mode == 1) 
@@ -122,7 +122,7 @@ namespace SolreRa
                         Workspace.HorizontZoom = 15;
                         Workspace.VerticalZoom = 5;
                         Workspace.FontSize = 12;
-                        Workspace.BAR_CLUSTER_WIDTH = DEFAULT_BAR_CLUSTER_WIDTH - (20 - Workspace.HorizontZoom) * ChartTypeMultiplier();
+                        Workspace.BAR_CLUSTER_WIDTH = (DEFAULT_BAR_CLUSTER_WIDTH - (20 - Workspace.HorizontZoom) * 2) * ChartTypeMultiplier();
                         Workspace.PRICE_HEIGHT = DEFAULT_PRICE_HEIGHT - (7 - Workspace.VerticalZoom) * 2;
                     }
             //--
@@ -131,7 +131,7 @@ namespace SolreRa
                 Workspace.HorizontZoom = 20;
                 Workspace.VerticalZoom = 7;
                 Workspace.FontSize = 12;
-                Workspace.BAR_CLUSTER_WIDTH = DEFAULT_BAR_CLUSTER_WIDTH - (20 - Workspace.HorizontZoom) * ChartTypeMultiplier();
+                Workspace.BAR_CLUSTER_WIDTH = (DEFAULT_BAR_CLUSTER_WIDTH - (20 - Workspace.HorizontZoom) * 2) * ChartTypeMultiplier();
                 Workspace.PRICE_HEIGHT = DEFAULT_PRICE_HEIGHT - (7 - Workspace.VerticalZoom) * 2;
             }
             if (PreDefined_Mode == 4) 
@@ -139,7 +139,7 @@ namespace SolreRa
                 Workspace.HorizontZoom = 8;
                 Workspace.VerticalZoom = 3;
                 Workspace.FontSize = 12;
-                Workspace.BAR_CLUSTER_WIDTH = DEFAULT_BAR_CLUSTER_WIDTH - (20 - Workspace.HorizontZoom) * ChartTypeMultiplier();
+                Workspace.BAR_CLUSTER_WIDTH = (DEFAULT_BAR_CLUSTER_WIDTH - (20 - Workspace.HorizontZoom) * 2) * ChartTypeMultiplier();
                 Workspace.PRICE_HEIGHT = DEFAULT_PRICE_HEIGHT - (7 - Workspace.VerticalZoom) * 2;
             }
             if (PreDefined_Mode==3)
@@ -147,7 +147,7 @@ namespace SolreRa
                         Workspace.HorizontZoom = 10;
                         Workspace.VerticalZoom = 4;
                         Workspace.FontSize = 11;
-                        Workspace.BAR_CLUSTER_WIDTH = DEFAULT_BAR_CLUSTER_WIDTH - (20 - Workspace.HorizontZoom) * ChartTypeMultiplier();
+                        Workspace.BAR_CLUSTER_WIDTH = (DEFAULT_BAR_CLUSTER_WIDTH - (20 - Workspace.HorizontZoom) * 2) * ChartTypeMultiplier();
                         Workspace.PRICE_HEIGHT = DEFAULT_PRICE_HEIGHT - (7 - Workspace.VerticalZoom) * 2;
                     }
             //--
