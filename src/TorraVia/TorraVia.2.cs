@@ -418,8 +418,8 @@ namespace SolreRa
                                         }
                                         if (Footer_Date == 1)
                                         {
-                                            LineVertical(ref drawingcontext, (idx * Workspace.BAR_CLUSTER_WIDTH) - w_start, Footer_DateIndicator_Yposition - 1, (idx * Workspace.BAR_CLUSTER_WIDTH) - w_start, Footer_DateIndicator_Yposition - 1 + Footer_DateIndicator_Height, Workspace.Separators_TimePanel);
-                                            FillRectangle(ref drawingcontext,
+                                            LineVertical(ref drawingcontext_footer, (idx * Workspace.BAR_CLUSTER_WIDTH) - w_start, Footer_DateIndicator_Yposition - 1, (idx * Workspace.BAR_CLUSTER_WIDTH) - w_start, Footer_DateIndicator_Yposition - 1 + Footer_DateIndicator_Height, Workspace.Separators_TimePanel);
+                                            FillRectangle(ref drawingcontext_footer,
                                                (idx * Workspace.BAR_CLUSTER_WIDTH) + 1 - w_start,
                                                Footer_DateIndicator_Yposition,
                                                drawed_date_last + 4 + w + 2,
