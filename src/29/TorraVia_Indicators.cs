@@ -65,9 +65,9 @@ namespace SolreRa
                         if (Calculatemode == 0)
                         {
                             if (_BidCumulate > 0)
-                                Imbalance_Set(1, (_AskCumulate / _BidCumulate >= Imbalance_Current_RatioK) && (_AskCumulate >= ImbalanceMajorValue) && (_BidCumulate >= ImbalanceMinorValue) ? 1 : 0);
+                                Imbalance_Set(1, ((double)_AskCumulate / _BidCumulate >= Imbalance_Current_RatioK) && (_AskCumulate >= ImbalanceMajorValue) && (_BidCumulate >= ImbalanceMinorValue) ? 1 : 0);
                             if (_AskCumulate > 0)
-                                Imbalance_Set(2, (_BidCumulate / _AskCumulate >= Imbalance_Current_RatioK) && (_BidCumulate >= ImbalanceMajorValue) && (_AskCumulate >= ImbalanceMinorValue) ? 2 : 0);
+                                Imbalance_Set(2, ((double)_BidCumulate / _AskCumulate >= Imbalance_Current_RatioK) && (_BidCumulate >= ImbalanceMajorValue) && (_AskCumulate >= ImbalanceMinorValue) ? 2 : 0);
                             if ((_BidCumulate == 0) && ImbalanceMinorValue == 0)
                                 Imbalance_Set(1, _AskCumulate >= ImbalanceMajorValue ? 1 : 0);
                             if ((_AskCumulate == 0) && ImbalanceMinorValue == 0)
@@ -76,9 +76,9 @@ namespace SolreRa
                         if (Calculatemode == 1)
                         {
                             if (_BidCumulate > 0)
-                                Imbalance_Set(1, (_LastAskCumulate / _BidCumulate >= Imbalance_Current_RatioK) && (_LastAskCumulate >= ImbalanceMajorValue) && (_BidCumulate >= ImbalanceMinorValue) ? 1 : 0);
+                                Imbalance_Set(1, ((double)_LastAskCumulate / _BidCumulate >= Imbalance_Current_RatioK) && (_LastAskCumulate >= ImbalanceMajorValue) && (_BidCumulate >= ImbalanceMinorValue) ? 1 : 0);
                             if (_LastAskCumulate > 0)
-                                Imbalance_Set(2, (_BidCumulate / _LastAskCumulate >= Imbalance_Current_RatioK) && (_BidCumulate >= ImbalanceMajorValue) && (_LastAskCumulate >= ImbalanceMinorValue) ? 2 : 0);
+                                Imbalance_Set(2, ((double)_BidCumulate / _LastAskCumulate >= Imbalance_Current_RatioK) && (_BidCumulate >= ImbalanceMajorValue) && (_LastAskCumulate >= ImbalanceMinorValue) ? 2 : 0);
                             if ((_BidCumulate == 0) && ImbalanceMinorValue == 0)
                                 Imbalance_Set(1, _LastAskCumulate >= ImbalanceMajorValue ? 1 : 0);
                             if ((_LastAskCumulate == 0) && ImbalanceMinorValue == 0)
@@ -127,9 +127,9 @@ namespace SolreRa
                         if (Alternative_Imbalance_Calculate_Mode == 0)
                         {
                             if (_BidCumulate > 0)
-                                Alternative_Imbalance_Set(1, (_AskCumulate / _BidCumulate >= Alternative_Imbalance_Current_RatioK) && (_AskCumulate >= Alternative_ImbalanceMajorValue) && (_BidCumulate >= Alternative_ImbalanceMinorValue) ? 1 : 0);
+                                Alternative_Imbalance_Set(1, ((double)_AskCumulate / _BidCumulate >= Alternative_Imbalance_Current_RatioK) && (_AskCumulate >= Alternative_ImbalanceMajorValue) && (_BidCumulate >= Alternative_ImbalanceMinorValue) ? 1 : 0);
                             if (_AskCumulate > 0)
-                                Alternative_Imbalance_Set(2, (_BidCumulate / _AskCumulate >= Alternative_Imbalance_Current_RatioK) && (_BidCumulate >= Alternative_ImbalanceMajorValue) && (_AskCumulate >= Alternative_ImbalanceMinorValue) ? 2 : 0);
+                                Alternative_Imbalance_Set(2, ((double)_BidCumulate / _AskCumulate >= Alternative_Imbalance_Current_RatioK) && (_BidCumulate >= Alternative_ImbalanceMajorValue) && (_AskCumulate >= Alternative_ImbalanceMinorValue) ? 2 : 0);
                             if ((_BidCumulate == 0) && Alternative_ImbalanceMinorValue == 0)
                                 Alternative_Imbalance_Set(1, _AskCumulate >= Alternative_ImbalanceMajorValue ? 1 : 0);
                             if ((_AskCumulate == 0) && Alternative_ImbalanceMinorValue == 0)
@@ -138,9 +138,9 @@ namespace SolreRa
                         if (Alternative_Imbalance_Calculate_Mode == 1)
                         {
                             if (_BidCumulate > 0)
-                                Alternative_Imbalance_Set(1, (_LastAskCumulate / _BidCumulate >= Alternative_Imbalance_Current_RatioK) && (_LastAskCumulate >= Alternative_ImbalanceMajorValue) && (_BidCumulate >= Alternative_ImbalanceMinorValue) ? 1 : 0);
+                                Alternative_Imbalance_Set(1, ((double)_LastAskCumulate / _BidCumulate >= Alternative_Imbalance_Current_RatioK) && (_LastAskCumulate >= Alternative_ImbalanceMajorValue) && (_BidCumulate >= Alternative_ImbalanceMinorValue) ? 1 : 0);
                             if (_LastAskCumulate > 0)
-                                Alternative_Imbalance_Set(2, (_BidCumulate / _LastAskCumulate >= Alternative_Imbalance_Current_RatioK) && (_BidCumulate >= Alternative_ImbalanceMajorValue) && (_LastAskCumulate >= Alternative_ImbalanceMinorValue) ? 2 : 0);
+                                Alternative_Imbalance_Set(2, ((double)_BidCumulate / _LastAskCumulate >= Alternative_Imbalance_Current_RatioK) && (_BidCumulate >= Alternative_ImbalanceMajorValue) && (_LastAskCumulate >= Alternative_ImbalanceMinorValue) ? 2 : 0);
                             if ((_BidCumulate == 0) && Alternative_ImbalanceMinorValue == 0)
                                 Alternative_Imbalance_Set(1, _LastAskCumulate >= Alternative_ImbalanceMajorValue ? 1 : 0);
                             if ((_LastAskCumulate == 0) && Alternative_ImbalanceMinorValue == 0)
