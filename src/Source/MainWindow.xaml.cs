@@ -164,7 +164,7 @@ namespace SolreRa
 
 			if (CalendarObject.Visibility == System.Windows.Visibility.Visible)
 			{
-				CalendarObj.DisplayDateEnd = DateTime.Now.AddMonths(1).AddDays(-DateTime.Now.Day);
+				CalendarObj.DisplayDateEnd = DateTime.Now.AddDays(1 - DateTime.Now.Day).AddMonths(1).AddDays(-1);
 
 				CalendarObj.SelectedDate = Workspace.MinTime == DateTime.MinValue ? Workspace.StartDate : Workspace.MinTime;
 				CalendarObj.DisplayDate = Workspace.MinTime == DateTime.MinValue ? Workspace.StartDate : Workspace.MinTime;
