@@ -15,6 +15,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
+using System.Windows.Threading;
 using System.Globalization;
 
 namespace SolreRa
@@ -81,7 +82,11 @@ namespace SolreRa
                 {
                     Client.CancelPendingRequests();
                     TimeSpan hTimeout = Client.Timeout;
-                    HttpResponseMessage response = Client.GetAsync(query).Result;
+                    Task<HttpResponseMessage> request = Client.GetAsync(query);
+                    DispatcherFrame requestFrame = new DispatcherFrame();
+                    request.ContinueWith(t => requestFrame.Continue = false);
+                    Dispatcher.PushFrame(requestFrame);
+                    HttpResponseMessage response = request.Result;
                     if (response.IsSuccessStatusCode)
                     {
                         received = response.Content.ReadAsStringAsync().Result;
