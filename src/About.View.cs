@@ -4,7 +4,7 @@ using ColorPicker = Xceed.Wpf.Toolkit.ColorPicker;
 
 namespace SolreRa
 {
-    // The settings window's view, built in code (moved from SolreRa/Windows/About.xaml.cs).
+    // The settings window's view, built in code (moved from About.ApplicationSettings.cs).
     public partial class About
     {
 	// Window layout

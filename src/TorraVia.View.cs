@@ -4,7 +4,7 @@ using Image = System.Windows.Controls.Image;
 
 namespace SolreRa
 {
-    // The main window's view, built in code (moved from SolreRa/EvraLor_Overflow.cs).
+    // The main window's view, built in code (moved from MainWindow.WindowAndKeys.cs).
     public partial class TorraVia
     {
         // Layout elements
