@@ -94,25 +94,25 @@ namespace SolreRa
 
             if (Footer_CumDelta_Histogram == 1)
             {
-                var dmed = (int)(maxCd - minCd) == 0 ? 1 : (int)(maxCd - minCd);
-                var dstart = x.total_delta;
-                var dmaxstart = x.max_delta;
-                var dminstart = x.min_delta;
+                var cumdelta_range = (int)(maxCd - minCd) == 0 ? 1 : (int)(maxCd - minCd);
+                var delta = x.total_delta;
+                var delta_max = x.max_delta;
+                var delta_min = x.min_delta;
 
-                var cdend = x.total_cumdelta;
-                var dbackend = cdend - dstart;
-                var dmaxend = dbackend + dmaxstart;
-                var dminend = dbackend + dminstart;
-                var star = (int)(0.9 * (Footer_CumDeltaHistogram_Height - 2));
-                var poscdend = (int)(star * (cdend - minCd) / dmed);
-                var posbackend = (int)(star * (dbackend - minCd) / dmed);
-                var posmaxend = (int)(star * (dmaxend - minCd) / dmed);
-                var posminend = (int)(star * (dminend - minCd) / dmed);
-                var barend = Footer_CumDeltaHistogram_Yposition + (int)((Footer_CumDeltaHistogram_Height - 2) * 0.95);
+                var cumdelta_close = x.total_cumdelta;
+                var cumdelta_open = cumdelta_close - delta;
+                var cumdelta_high = cumdelta_open + delta_max;
+                var cumdelta_low = cumdelta_open + delta_min;
+                var scale = (int)(0.9 * (Footer_CumDeltaHistogram_Height - 2));
+                var y_close = (int)(scale * (cumdelta_close - minCd) / cumdelta_range);
+                var y_open = (int)(scale * (cumdelta_open - minCd) / cumdelta_range);
+                var y_high = (int)(scale * (cumdelta_high - minCd) / cumdelta_range);
+                var y_low = (int)(scale * (cumdelta_low - minCd) / cumdelta_range);
+                var y_base = Footer_CumDeltaHistogram_Yposition + (int)((Footer_CumDeltaHistogram_Height - 2) * 0.95);
 
                 FillRectangle(ref dc, n * Workspace.BAR_CLUSTER_WIDTH - left_edge + 1, Footer_CumDeltaHistogram_Yposition, 1 * Workspace.BAR_CLUSTER_WIDTH + n * Workspace.BAR_CLUSTER_WIDTH - left_edge, Footer_CumDeltaHistogram_Yposition + Footer_CumDeltaHistogram_Height - 2, Workspace.PanelCumDeltaHistBgColor);
-                Rectangle(ref dc, n * Workspace.BAR_CLUSTER_WIDTH - left_edge + 1, barend - posmaxend, 1 * Workspace.BAR_CLUSTER_WIDTH + n * Workspace.BAR_CLUSTER_WIDTH - left_edge - 1, barend - posminend, poscdend > posbackend ? Workspace.PanelCumDeltaBullHistBackground : Workspace.PanelCumDeltaBearHistBackground);
-                FillRectangle(ref dc, n * Workspace.BAR_CLUSTER_WIDTH - left_edge + 1, barend - poscdend, 1 * Workspace.BAR_CLUSTER_WIDTH + n * Workspace.BAR_CLUSTER_WIDTH - left_edge - 1, barend - posbackend, poscdend > posbackend ? Workspace.PanelCumDeltaBullHistBackground : Workspace.PanelCumDeltaBearHistBackground);
+                Rectangle(ref dc, n * Workspace.BAR_CLUSTER_WIDTH - left_edge + 1, y_base - y_high, 1 * Workspace.BAR_CLUSTER_WIDTH + n * Workspace.BAR_CLUSTER_WIDTH - left_edge - 1, y_base - y_low, y_close > y_open ? Workspace.PanelCumDeltaBullHistBackground : Workspace.PanelCumDeltaBearHistBackground);
+                FillRectangle(ref dc, n * Workspace.BAR_CLUSTER_WIDTH - left_edge + 1, y_base - y_close, 1 * Workspace.BAR_CLUSTER_WIDTH + n * Workspace.BAR_CLUSTER_WIDTH - left_edge - 1, y_base - y_open, y_close > y_open ? Workspace.PanelCumDeltaBullHistBackground : Workspace.PanelCumDeltaBearHistBackground);
 
                 LineHorizontal(ref dc, n * Workspace.BAR_CLUSTER_WIDTH - left_edge + 1, Footer_CumDeltaHistogram_Yposition + Footer_CumDeltaHistogram_Height - 1,
                                1 * Workspace.BAR_CLUSTER_WIDTH + n * Workspace.BAR_CLUSTER_WIDTH - left_edge, Footer_CumDeltaHistogram_Yposition + Footer_CumDeltaHistogram_Height - 1, Workspace.PanelVDSeparator, 0, 0);
@@ -120,8 +120,8 @@ namespace SolreRa
 
             if (Footer_CumDelta == 1)
             {
-                var dmed = (int)((maxCd - minCd) / 2);
-                uint var_CUMDELTA_BG = find_gradient_color(Workspace.PanelCumDeltaBG, Workspace.PanelCumDeltaMaxBG, 0, dmed, (int)Math.Abs(dmed - (x.total_cumdelta - minCd)));
+                var cumdelta_center_line = (int)((maxCd - minCd) / 2);
+                uint var_CUMDELTA_BG = find_gradient_color(Workspace.PanelCumDeltaBG, Workspace.PanelCumDeltaMaxBG, 0, cumdelta_center_line, (int)Math.Abs(cumdelta_center_line - (x.total_cumdelta - minCd)));
 
                 FillRectangle(ref dc, n * Workspace.BAR_CLUSTER_WIDTH - left_edge + 1, Footer_CumDeltaIndicator_Yposition,
                               1 * Workspace.BAR_CLUSTER_WIDTH + n * Workspace.BAR_CLUSTER_WIDTH - left_edge, Footer_CumDeltaIndicator_Yposition + Footer_CumDeltaIndicator_Height - 2, var_CUMDELTA_BG);
