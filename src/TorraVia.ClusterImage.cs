@@ -30,7 +30,7 @@ namespace SolreRa
 			// Rozmiar obrazka
 			int gCanvasHeight = Workspace.PRICE_HEIGHT * price_cnt + 1;
 
-			bool reqraw = false;
+			bool regenerate_needed = false;
 
 			DrawingVisual visual = new DrawingVisual();
 			DrawingContext dc = visual.RenderOpen();
@@ -158,7 +158,7 @@ namespace SolreRa
 					)
 				{
 					if (ControlValues.total_volume > 0)
-						reqraw = true;
+						regenerate_needed = true;
 
 					ControlValues.max_volume_size = Workspace.TopValueVolumeSize;
 					ControlValues.max_delta_size = Workspace.TopValueDeltaSize;
@@ -588,7 +588,7 @@ namespace SolreRa
 			CANDLES[opentime].Img = bmp_data;
 			CANDLES[opentime].need_redraw = false;
 
-			if (reqraw)
+			if (regenerate_needed)
 			{
 				MaxValues.Clear();
 				PrevDatas.Clear();

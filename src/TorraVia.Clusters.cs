@@ -20,7 +20,7 @@ namespace SolreRa
             int _ask;
             int _bid;
             int _cluster_volume;
-            int _evralor;
+            int _delta;
             DateTime _ClusterTime = DateTime.MinValue;
 
             try
@@ -146,7 +146,7 @@ namespace SolreRa
                             _ask = 0;
                             _bid = 0;
                             _cluster_volume = 0;
-                            _evralor = 0;
+                            _delta = 0;
 
                             try
                             {
@@ -164,7 +164,7 @@ namespace SolreRa
                                 if (_price == 0) continue;
 
                                 _cluster_volume = _ask + _bid;
-                                _evralor = _ask - _bid;
+                                _delta = _ask - _bid;
 
                                 if (CLUSTERS[_ClusterTime].ContainsKey(_price)) // Вдруг такой ключ есть на множестве ключей в границах текущей свечи
                                 {
@@ -174,7 +174,7 @@ namespace SolreRa
                                         _ask = CLUSTERS[_ClusterTime][_price].ask;
                                         _bid = CLUSTERS[_ClusterTime][_price].bid;
                                         _cluster_volume = CLUSTERS[_ClusterTime][_price].volume;
-                                        _evralor = CLUSTERS[_ClusterTime][_price].delta;
+                                        _delta = CLUSTERS[_ClusterTime][_price].delta;
                                     }
                                 }
                                 else // Если такой записи еще не было - создаем стандартную
@@ -187,12 +187,12 @@ namespace SolreRa
                             if (_price == 0) continue;
 
                             CLUSTERS[_ClusterTime][_price].volume = _cluster_volume;
-                            CLUSTERS[_ClusterTime][_price].delta = _evralor;
+                            CLUSTERS[_ClusterTime][_price].delta = _delta;
                             CLUSTERS[_ClusterTime][_price].bid = _bid;
                             CLUSTERS[_ClusterTime][_price].ask = _ask;
 
                             _candle.total_volume += _cluster_volume;
-                            _candle.total_delta += _evralor;
+                            _candle.total_delta += _delta;
                         }
                     }
 
@@ -232,7 +232,7 @@ namespace SolreRa
             int temp_cluster_cum_bid = 0;
 
             int _max_cluster_volume_size = 0;
-            int _max_evralor_size = 0;
+            int _max_delta_size = 0;
             int _max_ask = 0;
             int _max_bid = 0;
 
@@ -260,7 +260,7 @@ namespace SolreRa
                 if (GroupPriceValue(next_price) != GroupPriceValue(price) || price == candle_low_price)
                 {
                     if (_max_cluster_volume_size < temp_cluster_cum_ask + temp_cluster_cum_bid) _max_cluster_volume_size = temp_cluster_cum_ask + temp_cluster_cum_bid;
-                    if (_max_evralor_size < Math.Abs(temp_cluster_cum_ask - temp_cluster_cum_bid)) _max_evralor_size = Math.Abs(temp_cluster_cum_ask - temp_cluster_cum_bid);
+                    if (_max_delta_size < Math.Abs(temp_cluster_cum_ask - temp_cluster_cum_bid)) _max_delta_size = Math.Abs(temp_cluster_cum_ask - temp_cluster_cum_bid);
                     if (_max_ask < Math.Abs(temp_cluster_cum_ask)) _max_ask = Math.Abs(temp_cluster_cum_ask);
                     if (_max_bid < Math.Abs(temp_cluster_cum_bid)) _max_bid = Math.Abs(temp_cluster_cum_bid);
 
@@ -275,7 +275,7 @@ namespace SolreRa
             CANDLES[cluster].max_ask = _max_ask;
             CANDLES[cluster].max_bid = _max_bid;
             CANDLES[cluster].max_volume_size = _max_cluster_volume_size;
-            CANDLES[cluster].max_delta_size = _max_evralor_size;
+            CANDLES[cluster].max_delta_size = _max_delta_size;
 
             CANDLES[cluster].total_volume = _total_volume;
             CANDLES[cluster].total_delta = _total_delta;
@@ -456,14 +456,14 @@ namespace SolreRa
 
                     try
                     {
-                        string[] footortal_orderflow_arr = null;
-                        int footortal_orderflow_port = 0;
-                        footortal_orderflow_arr = response.Split(':');
-                        footortal_orderflow_port = (int)Convert.ToInt64(footortal_orderflow_arr[1]);
-                        if (footortal_orderflow_port > 0)
+                        string[] online_server_arr = null;
+                        int online_server_port = 0;
+                        online_server_arr = response.Split(':');
+                        online_server_port = (int)Convert.ToInt64(online_server_arr[1]);
+                        if (online_server_port > 0)
                         {
-                            Footprint_Online_Server = footortal_orderflow_arr[0];
-                            Footprint_Online_Port = footortal_orderflow_port;
+                            Footprint_Online_Server = online_server_arr[0];
+                            Footprint_Online_Port = online_server_port;
                         }
                     }
                     catch { }

@@ -47,7 +47,7 @@ namespace SolreRa
 			Workspace.TopValueVolume = CANDLES.OrderByDescending(o => o.Value.max_volume_size).Take(kk).Sum(l => l.Value.max_volume_size) / kk;
 			Workspace.TopValueDelta = CANDLES.OrderByDescending(o => o.Value.max_delta_size).Take(kk).Sum(l => l.Value.max_delta_size) / kk;
 			
-			int EVentatTimeBarIDX = -1;
+			int FirstVisibleBarIDX = -1;
 
 			int CANVAS_LEFT		= Workspace.OffsetX - Workspace.BAR_CLUSTER_WIDTH;
 			int CANVAS_RIGHT	= Workspace.OffsetX + Workspace.Width;
@@ -117,7 +117,7 @@ namespace SolreRa
 					I++;
 					continue;
 				}				
-				if (EVentatTimeBarIDX < 0) EVentatTimeBarIDX = I;
+				if (FirstVisibleBarIDX < 0) FirstVisibleBarIDX = I;
 				x_start = 0;
 				x_end = 0;
 				int RIGHT_correction = CurrentBar.Value.width;
@@ -161,7 +161,7 @@ namespace SolreRa
 			}
 			ClusterGeneratedBitmap.Unlock();
 			if (Workspace.NavIDX == -1) {
-				Workspace.NavIDX = EVentatTimeBarIDX;
+				Workspace.NavIDX = FirstVisibleBarIDX;
 			}
             DrawImbalanceObjects();
         }
