@@ -81,7 +81,6 @@ namespace SolreRa
                 try
                 {
                     Client.CancelPendingRequests();
-                    TimeSpan hTimeout = Client.Timeout;
                     Task<HttpResponseMessage> request = Client.GetAsync(query);
                     DispatcherFrame requestFrame = new DispatcherFrame();
                     request.ContinueWith(t => requestFrame.Continue = false);
@@ -102,7 +101,7 @@ namespace SolreRa
                         }
                     }
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     // Timeout / Internet Connection Lost
                 }
@@ -163,7 +162,6 @@ namespace SolreRa
 
                             try
                             {
-                                TimeSpan hTimeout = Client.Timeout;
                                 HttpResponseMessage response = Client.GetAsync(query).Result;
                                 if (response.IsSuccessStatusCode)
                                 {
@@ -370,7 +368,6 @@ namespace SolreRa
                     {
                         foreach (var ticker in Footprint_LastFetchTime.Keys)
                         {
-                            var d = Footprint_LastFetchTime[ticker];
                             DateTime last_fetch_time = Footprint_LastFetchTime[ticker];
                             if (DateTime.Now > last_fetch_time.AddSeconds(200))
                             {
@@ -383,11 +380,11 @@ namespace SolreRa
                             }
                         }
                     }
-                    catch (Exception e)
+                    catch (Exception)
                     {
                     }
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     data = "";
                 }
@@ -792,7 +789,7 @@ namespace SolreRa
                             string[] chkfraction = fraction_digit.Split('.', ',');
                             DigitsAfterComa = chkfraction[0] == fraction_digit ? 0 : chkfraction[1].Length;
 
-                            ticksize = (decimal)(Math.Round(EvraLor_TickSize * (decimal)Workspace.TickMultiplier, DigitsAfterComa));
+                            ticksize = Math.Round(EvraLor_TickSize * Workspace.TickMultiplier, DigitsAfterComa);
                         }
                         catch { }
                     }

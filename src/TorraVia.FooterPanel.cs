@@ -22,7 +22,6 @@ namespace SolreRa
                 return;
 
             uint var_VOLUME_BACKGROUND;
-            uint var_DELTA_BACKGROUND;
             uint var_VOLUME_HISTOGRAM_BACKGROUND;
             uint var_DELTA_HISTOGRAM_BACKGROUND;
             int var_histogram_height;
