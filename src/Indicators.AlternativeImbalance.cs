@@ -35,7 +35,7 @@ public partial class Indicators : Window
     {
         AltImbalanceMajorValue_Check();
 
-        double vt = Math.Round((double) (Application.Current.MainWindow as TorraVia).StringToDouble(AltRatioValue.Text), 1);
+        double vt = Math.Round((Application.Current.MainWindow as TorraVia).StringToDouble(AltRatioValue.Text), 1);
 
         if (vt != TorraVia.Alternative_Imbalance_Current_RatioK)
         {
@@ -54,7 +54,7 @@ public partial class Indicators : Window
     {
         AltImbalanceMajorValue_Check();
 
-        int vt = (int) Math.Round((double) (Application.Current.MainWindow as TorraVia).StringToDouble(AltMajorValue.Text), 0);
+        int vt = (int) Math.Round((Application.Current.MainWindow as TorraVia).StringToDouble(AltMajorValue.Text), 0);
 
         if (vt != TorraVia.Alternative_ImbalanceMajorValue)
         {
@@ -73,7 +73,7 @@ public partial class Indicators : Window
     {
         AltImbalanceMajorValue_Check();
 
-        int vt = (int) Math.Round((double) (Application.Current.MainWindow as TorraVia).StringToDouble(AltMinorValue.Text), 0);
+        int vt = (int) Math.Round((Application.Current.MainWindow as TorraVia).StringToDouble(AltMinorValue.Text), 0);
 
         if (vt != TorraVia.Alternative_ImbalanceMinorValue)
         {
@@ -155,7 +155,7 @@ public partial class Indicators : Window
 
             try
             {
-                vt = Math.Round((double) (Application.Current.MainWindow as TorraVia).StringToDouble(vs), 0);
+                vt = Math.Round((Application.Current.MainWindow as TorraVia).StringToDouble(vs), 0);
             }
             catch
             {
@@ -178,7 +178,7 @@ public partial class Indicators : Window
     {
         UnfMajorValue_Check();
 
-        int vt = (int) Math.Round((double) (Application.Current.MainWindow as TorraVia).StringToDouble(UnfMinorValue.Text), 0);
+        int vt = (int) Math.Round((Application.Current.MainWindow as TorraVia).StringToDouble(UnfMinorValue.Text), 0);
 
         if (vt != TorraVia.Unfinished_Auction_CustomMinor_Value)
         {
@@ -212,7 +212,7 @@ public partial class Indicators : Window
 
             try
             {
-                vt = Math.Round((double) (Application.Current.MainWindow as TorraVia).StringToDouble(vs), 0);
+                vt = Math.Round((Application.Current.MainWindow as TorraVia).StringToDouble(vs), 0);
             }
             catch
             {
@@ -236,7 +236,7 @@ public partial class Indicators : Window
     {
         UnfMajorValue_Check();
 
-        int vt = (int) Math.Round((double) (Application.Current.MainWindow as TorraVia).StringToDouble(UnfMajorValue.Text), 0);
+        int vt = (int) Math.Round((Application.Current.MainWindow as TorraVia).StringToDouble(UnfMajorValue.Text), 0);
 
         if (vt != TorraVia.Unfinished_Auction_CustomMajor_Value)
         {
