@@ -261,8 +261,8 @@ namespace SolreRa
             {
                 if (MyObjects[k].type == (int)Analyzer.Owner.SignalManager.MyType.TYPE_ASK_SIGNAL ||
                     MyObjects[k].type == (int)Analyzer.Owner.SignalManager.MyType.TYPE_BID_SIGNAL ||
-                    MyObjects[k].type == 40 ||
-                    MyObjects[k].type == 42)
+                    MyObjects[k].type == (int)Analyzer.Owner.SignalManager.MyType.TYPE_AlternativeImbalance_ASK_SIGNAL ||
+                    MyObjects[k].type == (int)Analyzer.Owner.SignalManager.MyType.TYPE_AlternativeImbalance_BID_SIGNAL)
                 {
                     int y = (int)(Workspace.PRICE_HEIGHT * Math.Round((Math.Round(Workspace.HighestPrice - MyObjects[k].coord_price1, DigitsAfterComa) / ticksize))) - Workspace.OffsetY;
 
@@ -289,8 +289,8 @@ namespace SolreRa
 
                         if (MyObjects[k].type == (int)Analyzer.Owner.SignalManager.MyType.TYPE_ASK_SIGNAL) Imbalance_Line_Color1 = Imbalance_Color_ASK;
                         if (MyObjects[k].type == (int)Analyzer.Owner.SignalManager.MyType.TYPE_BID_SIGNAL) Imbalance_Line_Color1 = Imbalance_Color_BID;
-                        if (MyObjects[k].type == 40) Imbalance_Line_Color1 = Alternative_Imbalance_Color_ASK;
-                        if (MyObjects[k].type == 42) Imbalance_Line_Color1 = Alternative_Imbalance_Color_BID;
+                        if (MyObjects[k].type == (int)Analyzer.Owner.SignalManager.MyType.TYPE_AlternativeImbalance_ASK_SIGNAL) Imbalance_Line_Color1 = Alternative_Imbalance_Color_ASK;
+                        if (MyObjects[k].type == (int)Analyzer.Owner.SignalManager.MyType.TYPE_AlternativeImbalance_BID_SIGNAL) Imbalance_Line_Color1 = Alternative_Imbalance_Color_BID;
 
                         if ((y + Workspace.PRICE_HEIGHT) >= 0 && y < Workspace.Height && x1 < Workspace.Width)
                         {
