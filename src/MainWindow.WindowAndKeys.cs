@@ -98,10 +98,10 @@ namespace SolreRa{
         {
             OnInit();
             KeyUp += new KeyEventHandler(Process_KeyBoard);
-            KeyDown += new KeyEventHandler(kd);
+            KeyDown += new KeyEventHandler(Window_KeyDown);
         }
 
-        private void kd(object sender, KeyEventArgs e)
+        private void Window_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.LeftShift)
             {

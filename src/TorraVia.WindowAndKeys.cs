@@ -613,10 +613,10 @@ namespace SolreRa
             OnInit();
 
             this.KeyUp += Process_KeyBoard;
-            this.KeyDown += kd;
+            this.KeyDown += Window_KeyDown;
         }
 
-        private void kd(object sender, KeyEventArgs e)
+        private void Window_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.LeftShift)
             {
