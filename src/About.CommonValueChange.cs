@@ -30,46 +30,46 @@ namespace SolreRa
                         case "Settings_TopValue_Koef": return Process_Variable(ref TorraVia.Workspace.TopValue_k, value, Settings_TopValue_Koef, 0, 100, 13, "Average koef", set_value, CommonSettingsBlock);
                         case "Settings_TimeFrame_in_Minutes": return Process_Variable(ref TorraVia.TimeFrame_in_Minutes, value, Settings_TimeFrame_in_Minutes, 1, 10080, 0, "TimeFrame", set_value, CommonSettingsBlock);
                         case "Settings_ChartTickMultiplier":
-                            bool r8 = Process_Variable(ref TorraVia.Workspace.TickMultiplier, value, Settings_ChartTickMultiplier, 1, 1000, 8, "Tick Multiplier", set_value, CommonSettingsBlock);
-                            if (r8)
+                            bool TickMultiplier_accepted = Process_Variable(ref TorraVia.Workspace.TickMultiplier, value, Settings_ChartTickMultiplier, 1, 1000, 8, "Tick Multiplier", set_value, CommonSettingsBlock);
+                            if (TickMultiplier_accepted)
                             {
                                 MainWindow_Calls(SET_PRESSUP);
                             }
 
-                            return r8;
+                            return TickMultiplier_accepted;
                         case "Settings_ChartCellWidthZoom":
-                            bool r9 = Process_Variable(ref TorraVia.Workspace.HorizontZoom, value, Settings_ChartCellWidthZoom, 1, 120, 0, "Cell Width", set_value, CommonSettingsBlock);
-                            if (r9)
+                            bool HorizontZoom_accepted = Process_Variable(ref TorraVia.Workspace.HorizontZoom, value, Settings_ChartCellWidthZoom, 1, 120, 0, "Cell Width", set_value, CommonSettingsBlock);
+                            if (HorizontZoom_accepted)
                             {
                                 MainWindow_Calls(SET_HZOOMUP);
                             }
 
-                            return r9;
+                            return HorizontZoom_accepted;
                         case "Settings_ChartCellHeightZoom":
-                            bool ra = Process_Variable(ref TorraVia.Workspace.VerticalZoom, value, Settings_ChartCellHeightZoom, 1, 60, 0, "Cell Height", set_value, CommonSettingsBlock);
-                            if (ra)
+                            bool VerticalZoom_accepted = Process_Variable(ref TorraVia.Workspace.VerticalZoom, value, Settings_ChartCellHeightZoom, 1, 60, 0, "Cell Height", set_value, CommonSettingsBlock);
+                            if (VerticalZoom_accepted)
                             {
                                 MainWindow_Calls(SET_VZOOMUP);
                             }
 
-                            return ra;
+                            return VerticalZoom_accepted;
                         case "Settings_ChartCellFontZoom":
-                            bool rb = Process_Variable(ref TorraVia.Workspace.FontSize, value, Settings_ChartCellFontZoom, 1, 80, 0, "Font Size", set_value, CommonSettingsBlock);
-                            if (rb)
+                            bool FontSize_accepted = Process_Variable(ref TorraVia.Workspace.FontSize, value, Settings_ChartCellFontZoom, 1, 80, 0, "Font Size", set_value, CommonSettingsBlock);
+                            if (FontSize_accepted)
                             {
                                 MainWindow_Calls(SET_FZOOMUP);
                             }
 
-                            return rb;
+                            return FontSize_accepted;
                         case "Settings_Online_Bar":
-                            bool rc = Process_Variable(ref TorraVia.Online_Bar, value, Settings_Online_Bar, 1, 100, 0, "Online Bar Shift", set_value, CommonSettingsBlock);
-                            if (rc)
+                            bool Online_Bar_accepted = Process_Variable(ref TorraVia.Online_Bar, value, Settings_Online_Bar, 1, 100, 0, "Online Bar Shift", set_value, CommonSettingsBlock);
+                            if (Online_Bar_accepted)
                             {
                                 TorraVia.Workspace.OffsetX = TorraVia.IDXCount * TorraVia.Workspace.BAR_CLUSTER_WIDTH - TorraVia.Workspace.Width;
                                 MainWindow_Calls(SET_TOLASTBAR);
                             }
 
-                            return rc;
+                            return Online_Bar_accepted;
                         case "Settings_MarketProfile_ValueAreaPercent": return Process_Variable(ref TorraVia.MarketProfile_ValueAreaPercent, value, Settings_MarketProfile_ValueAreaPercent, 1, 99, 5, "Value Area", set_value, "SummaryIndicatorsSettings");
                         case "Settings_ValueAreaPercent": return Process_Variable(ref TorraVia.ValueAreaPercent, value, Settings_ValueAreaPercent, 1, 99, 5, "Value Area", set_value, "SummaryIndicatorsSettings");
                         case "Settings_ChartType1": return Process_Variable(ref TorraVia.ChartType_1, value, 5, set_value, CommonSettingsBlock);
@@ -83,33 +83,33 @@ namespace SolreRa
                         case "Settings_ChartType9": return Process_Variable(ref TorraVia.ChartType_9, value, 5, set_value, CommonSettingsBlock);
                         case "Settings_ChartType10": return Process_Variable(ref TorraVia.ChartType_10, value, 5, set_value, CommonSettingsBlock);
                         case "Settings_Imbalance_CustomMinorStrike":
-                            bool k9 = Process_Variable(ref TorraVia.ImbalanceMinorValue, value, Settings_Imbalance_CustomMinorStrike, 0, 10000, 0, "Minor Strike", set_value, "SummaryIndicatorsSettings");
-                            if (k9)
+                            bool ImbalanceMinorValue_accepted = Process_Variable(ref TorraVia.ImbalanceMinorValue, value, Settings_Imbalance_CustomMinorStrike, 0, 10000, 0, "Minor Strike", set_value, "SummaryIndicatorsSettings");
+                            if (ImbalanceMinorValue_accepted)
                             {
                                 (Application.Current.MainWindow as TorraVia)!.Imbalance_Init_Indicator();
                                 (Application.Current.MainWindow as TorraVia)!.Imbalance_Indicator_Show(sender);
                             }
 
-                            return k9;
+                            return ImbalanceMinorValue_accepted;
                         case "Settings_Imbalance_Major_Lowest":
-                            bool ka = Process_Variable(ref TorraVia.Imbalance_Major_LowestValue, value, Settings_Imbalance_Major_Lowest, 1, 100000, 0, "Major Strike Lowest", set_value, "SummaryIndicatorsSettings");
-                            if (ka)
+                            bool Imbalance_Major_LowestValue_accepted = Process_Variable(ref TorraVia.Imbalance_Major_LowestValue, value, Settings_Imbalance_Major_Lowest, 1, 100000, 0, "Major Strike Lowest", set_value, "SummaryIndicatorsSettings");
+                            if (Imbalance_Major_LowestValue_accepted)
                             {
                                 (Application.Current.MainWindow as TorraVia)!.Imbalance_Init_Indicator();
                                 (Application.Current.MainWindow as TorraVia)!.Imbalance_Indicator_Show(sender);
                                 Settings_Imbalance_CustomMinStrike.Text = TorraVia.ImbalanceMajorValue.ToString();
                             }
 
-                            return ka;
+                            return Imbalance_Major_LowestValue_accepted;
                         case "Settings_Imbalance_CustomMinStrike":
-                            bool kb = Process_Variable(ref TorraVia.ImbalanceMajorValue, value, Settings_Imbalance_CustomMinStrike, 1, 100000, 0, "Current Strike", set_value, "SummaryIndicatorsSettings");
-                            if (kb)
+                            bool ImbalanceMajorValue_accepted = Process_Variable(ref TorraVia.ImbalanceMajorValue, value, Settings_Imbalance_CustomMinStrike, 1, 100000, 0, "Current Strike", set_value, "SummaryIndicatorsSettings");
+                            if (ImbalanceMajorValue_accepted)
                             {
                                 (Application.Current.MainWindow as TorraVia)!.Imbalance_Init_Indicator();
                                 (Application.Current.MainWindow as TorraVia)!.Imbalance_Indicator_Show(sender);
                             }
 
-                            return kb;
+                            return ImbalanceMajorValue_accepted;
                         case "Settings_Imbalance_RatioK":
                             double RatioK = TorraVia.Imbalance_Current_RatioK;
                             try
@@ -118,42 +118,42 @@ namespace SolreRa
                             }
                             catch { }
 
-                            bool kc = Process_Variable(ref TorraVia.Imbalance_Current_RatioK, RatioK, Settings_Imbalance_RatioK, 1.5, 10, 0, "Imbalance Ratio", set_value, "SummaryIndicatorsSettings");
-                            if (kc)
+                            bool Imbalance_Current_RatioK_accepted = Process_Variable(ref TorraVia.Imbalance_Current_RatioK, RatioK, Settings_Imbalance_RatioK, 1.5, 10, 0, "Imbalance Ratio", set_value, "SummaryIndicatorsSettings");
+                            if (Imbalance_Current_RatioK_accepted)
                             {
                                 (Application.Current.MainWindow as TorraVia)!.Imbalance_Init_Indicator();
                                 (Application.Current.MainWindow as TorraVia)!.Imbalance_Indicator_Show(sender);
                             }
 
-                            return kc;
+                            return Imbalance_Current_RatioK_accepted;
                         case "Settings_Alternative_Imbalance_CustomMinorStrike":
-                            bool kd = Process_Variable(ref TorraVia.Alternative_ImbalanceMinorValue, value, Settings_Alternative_Imbalance_CustomMinorStrike, 0, 10000, 0, "Minor Strike", set_value, "SummaryIndicatorsSettings");
-                            if (kd)
+                            bool Alternative_ImbalanceMinorValue_accepted = Process_Variable(ref TorraVia.Alternative_ImbalanceMinorValue, value, Settings_Alternative_Imbalance_CustomMinorStrike, 0, 10000, 0, "Minor Strike", set_value, "SummaryIndicatorsSettings");
+                            if (Alternative_ImbalanceMinorValue_accepted)
                             {
                                 (Application.Current.MainWindow as TorraVia)!.Alternative_Imbalance_Init_Indicator();
                                 (Application.Current.MainWindow as TorraVia)!.Alternative_Imbalance_Indicator_Show(sender);
                             }
 
-                            return kd;
+                            return Alternative_ImbalanceMinorValue_accepted;
                         case "Settings_Alternative_Imbalance_Major_Lowest":
-                            bool ke = Process_Variable(ref TorraVia.Alternative_Imbalance_Major_LowestValue, value, Settings_Alternative_Imbalance_Major_Lowest, 1, 100000, 0, "Major Strike Lowest", set_value, "SummaryIndicatorsSettings");
-                            if (ke)
+                            bool Alternative_Imbalance_Major_LowestValue_accepted = Process_Variable(ref TorraVia.Alternative_Imbalance_Major_LowestValue, value, Settings_Alternative_Imbalance_Major_Lowest, 1, 100000, 0, "Major Strike Lowest", set_value, "SummaryIndicatorsSettings");
+                            if (Alternative_Imbalance_Major_LowestValue_accepted)
                             {
                                 (Application.Current.MainWindow as TorraVia)!.Alternative_Imbalance_Init_Indicator();
                                 (Application.Current.MainWindow as TorraVia)!.Alternative_Imbalance_Indicator_Show(sender);
                                 Settings_Alternative_Imbalance_CustomMinStrike.Text = TorraVia.Alternative_ImbalanceMajorValue.ToString();
                             }
 
-                            return ke;
+                            return Alternative_Imbalance_Major_LowestValue_accepted;
                         case "Settings_Alternative_Imbalance_CustomMinStrike":
-                            bool kf = Process_Variable(ref TorraVia.Alternative_ImbalanceMajorValue, value, Settings_Alternative_Imbalance_CustomMinStrike, 1, 100000, 0, "Current Strike", set_value, "SummaryIndicatorsSettings");
-                            if (kf)
+                            bool Alternative_ImbalanceMajorValue_accepted = Process_Variable(ref TorraVia.Alternative_ImbalanceMajorValue, value, Settings_Alternative_Imbalance_CustomMinStrike, 1, 100000, 0, "Current Strike", set_value, "SummaryIndicatorsSettings");
+                            if (Alternative_ImbalanceMajorValue_accepted)
                             {
                                 (Application.Current.MainWindow as TorraVia)!.Alternative_Imbalance_Init_Indicator();
                                 (Application.Current.MainWindow as TorraVia)!.Alternative_Imbalance_Indicator_Show(sender);
                             }
 
-                            return kf;
+                            return Alternative_ImbalanceMajorValue_accepted;
                         case "Settings_Alternative_Imbalance_RatioK":
                             double _RatioK = TorraVia.Alternative_Imbalance_Current_RatioK;
                             try
@@ -162,67 +162,67 @@ namespace SolreRa
                             }
                             catch { }
 
-                            bool kg = Process_Variable(ref TorraVia.Alternative_Imbalance_Current_RatioK, _RatioK, Settings_Alternative_Imbalance_RatioK, 1.5, 30, 0, "Alt Imbalance Ratio", set_value, "SummaryIndicatorsSettings");
-                            if (kg)
+                            bool Alternative_Imbalance_Current_RatioK_accepted = Process_Variable(ref TorraVia.Alternative_Imbalance_Current_RatioK, _RatioK, Settings_Alternative_Imbalance_RatioK, 1.5, 30, 0, "Alt Imbalance Ratio", set_value, "SummaryIndicatorsSettings");
+                            if (Alternative_Imbalance_Current_RatioK_accepted)
                             {
                                 (Application.Current.MainWindow as TorraVia)!.Alternative_Imbalance_Init_Indicator();
                                 (Application.Current.MainWindow as TorraVia)!.Alternative_Imbalance_Indicator_Show(sender);
                             }
 
-                            return kg;
+                            return Alternative_Imbalance_Current_RatioK_accepted;
                         case "Settings_Unfinished_Auction_CustomMinor_Value": 
-                            bool kh = Process_Variable(ref TorraVia.Unfinished_Auction_CustomMinor_Value, value, Settings_Unfinished_Auction_CustomMinor_Value, 0, 100000, 0, "Minor Value", set_value, "SummaryIndicatorsSettings");
-                            if (kh)
+                            bool Unfinished_Auction_CustomMinor_Value_accepted = Process_Variable(ref TorraVia.Unfinished_Auction_CustomMinor_Value, value, Settings_Unfinished_Auction_CustomMinor_Value, 0, 100000, 0, "Minor Value", set_value, "SummaryIndicatorsSettings");
+                            if (Unfinished_Auction_CustomMinor_Value_accepted)
                             {
                                 (Application.Current.MainWindow as TorraVia)!.UnfinishedAuction_Init_Indicator();
                                 (Application.Current.MainWindow as TorraVia)!.UnfinishedAuction_Indicator_Show(sender);
                             }
 
-                            return kh;
+                            return Unfinished_Auction_CustomMinor_Value_accepted;
                         case "Settings_Unfinished_Auction_CustomMajor_Value":
-                            bool ki = Process_Variable(ref TorraVia.Unfinished_Auction_CustomMajor_Value, value, Settings_Unfinished_Auction_CustomMajor_Value, 1, 100000, 0, "Major Value", set_value, "SummaryIndicatorsSettings");
-                            if (ki)
+                            bool Unfinished_Auction_CustomMajor_Value_accepted = Process_Variable(ref TorraVia.Unfinished_Auction_CustomMajor_Value, value, Settings_Unfinished_Auction_CustomMajor_Value, 1, 100000, 0, "Major Value", set_value, "SummaryIndicatorsSettings");
+                            if (Unfinished_Auction_CustomMajor_Value_accepted)
                             {
                                 (Application.Current.MainWindow as TorraVia)!.UnfinishedAuction_Init_Indicator();
                                 (Application.Current.MainWindow as TorraVia)!.UnfinishedAuction_Indicator_Show(sender);
                             }
 
-                            return ki;
+                            return Unfinished_Auction_CustomMajor_Value_accepted;
                         case "Settings_VolumeProfile_Width":
-                            bool kj = Process_Variable(ref TorraVia.VolumeProfile_width, value, Settings_VolumeProfile_Width, 20, 1000, 0, "Volume Profile Width", set_value, "SummaryIndicatorsSettings");
-                            if (kj)
+                            bool VolumeProfile_width_accepted = Process_Variable(ref TorraVia.VolumeProfile_width, value, Settings_VolumeProfile_Width, 20, 1000, 0, "Volume Profile Width", set_value, "SummaryIndicatorsSettings");
+                            if (VolumeProfile_width_accepted)
                             {
                                 (Application.Current.MainWindow as TorraVia)!.IndicatorsMarketProfile_Restart(sender);
                             }
 
-                            return kj;
+                            return VolumeProfile_width_accepted;
                         case "Settings_DeltaProfile_Width":
-                            bool kk = Process_Variable(ref TorraVia.DeltaProfile_width, value, Settings_DeltaProfile_Width, 20, 1000, 0, "Delta Profile Width", set_value, "SummaryIndicatorsSettings");
-                            if (kk)
+                            bool DeltaProfile_width_accepted = Process_Variable(ref TorraVia.DeltaProfile_width, value, Settings_DeltaProfile_Width, 20, 1000, 0, "Delta Profile Width", set_value, "SummaryIndicatorsSettings");
+                            if (DeltaProfile_width_accepted)
                             {
                                 (Application.Current.MainWindow as TorraVia)!.IndicatorsMarketProfile_Restart(sender);
                             }
 
-                            return kk;
+                            return DeltaProfile_width_accepted;
                         case "Settings_Custom_StartHour":
-                            bool kl = Process_Variable(ref TorraVia.CustomStartHour, value, Settings_Custom_StartHour, 0, 23, 0, "Custom Hour", set_value, "SummaryIndicatorsSettings");
-                            if (kl)
+                            bool CustomStartHour_accepted = Process_Variable(ref TorraVia.CustomStartHour, value, Settings_Custom_StartHour, 0, 23, 0, "Custom Hour", set_value, "SummaryIndicatorsSettings");
+                            if (CustomStartHour_accepted)
                             {
                                 (Application.Current.MainWindow as TorraVia)!.IndicatorsMarketProfile_Restart(sender);
                             }
 
-                            return kl;
+                            return CustomStartHour_accepted;
                         case "Settings_Custom_StartMin":
-                            bool km = Process_Variable(ref TorraVia.CustomStartMin, value, Settings_Custom_StartMin, 0, 59, 0, "Custom Min", set_value, "SummaryIndicatorsSettings");
-                            if (km)
+                            bool CustomStartMin_accepted = Process_Variable(ref TorraVia.CustomStartMin, value, Settings_Custom_StartMin, 0, 59, 0, "Custom Min", set_value, "SummaryIndicatorsSettings");
+                            if (CustomStartMin_accepted)
                             {
                                 (Application.Current.MainWindow as TorraVia)!.IndicatorsMarketProfile_Restart(sender);
                             }
 
-                            return km;
+                            return CustomStartMin_accepted;
                         case "Settings_NavigationPanelHeight":
-                            bool kn = Process_Variable(ref TorraVia.Workspace.NavPanelHeight, value, Settings_NavigationPanelHeight, 35, 1000, 0, "Navigation Height", set_value, InterfaceSettingsBlock);
-                            if (kn)
+                            bool NavPanelHeight_accepted = Process_Variable(ref TorraVia.Workspace.NavPanelHeight, value, Settings_NavigationPanelHeight, 35, 1000, 0, "Navigation Height", set_value, InterfaceSettingsBlock);
+                            if (NavPanelHeight_accepted)
                             {
                                 if (TorraVia.Workspace.NavPanelHeight < SET_VZOOMUP)
                                 {
@@ -232,10 +232,10 @@ namespace SolreRa
                                 (Application.Current.MainWindow as TorraVia)!.ResizeWorkspace(true);
                             }
 
-                            return kn;
+                            return NavPanelHeight_accepted;
                         case "Settings_Footer_VolumeHistogram_Height":
-                            bool ko = Process_Variable(ref TorraVia.Footer_VolumeHistogram_Height, value, Settings_Footer_VolumeHistogram_Height, 1, 3000, 0, "Volume Histogram Height", set_value, "SummaryIndicatorsSettings");
-                            if (ko)
+                            bool Footer_VolumeHistogram_Height_accepted = Process_Variable(ref TorraVia.Footer_VolumeHistogram_Height, value, Settings_Footer_VolumeHistogram_Height, 1, 3000, 0, "Volume Histogram Height", set_value, "SummaryIndicatorsSettings");
+                            if (Footer_VolumeHistogram_Height_accepted)
                             {
                                 if (TorraVia.Footer_VolumeHistogram_Height < 1)
                                 {
@@ -245,10 +245,10 @@ namespace SolreRa
                                 (Application.Current.MainWindow as TorraVia)!.ResizeWorkspace(true);
                             }
 
-                            return ko;
+                            return Footer_VolumeHistogram_Height_accepted;
                         case "Settings_Footer_DeltaHistogram_Height":
-                            bool kp = Process_Variable(ref TorraVia.Footer_DeltaHistogram_Height, value, Settings_Footer_DeltaHistogram_Height, 1, 3000, 0, "Delta Histogram Height", set_value, "SummaryIndicatorsSettings");
-                            if (kp)
+                            bool Footer_DeltaHistogram_Height_accepted = Process_Variable(ref TorraVia.Footer_DeltaHistogram_Height, value, Settings_Footer_DeltaHistogram_Height, 1, 3000, 0, "Delta Histogram Height", set_value, "SummaryIndicatorsSettings");
+                            if (Footer_DeltaHistogram_Height_accepted)
                             {
                                 if (TorraVia.Footer_VolumeHistogram_Height < 1)
                                 {
@@ -258,10 +258,10 @@ namespace SolreRa
                                 (Application.Current.MainWindow as TorraVia)!.ResizeWorkspace(true);
                             }
 
-                            return kp;
+                            return Footer_DeltaHistogram_Height_accepted;
                         case "Settings_Footer_CumDeltaHistogram_Height":
-                            bool kq = Process_Variable(ref TorraVia.Footer_CumDeltaHistogram_Height, value, Settings_Footer_CumDeltaHistogram_Height, 1, 3000, 0, "CumDelta Chart Height", set_value, "SummaryIndicatorsSettings");
-                            if (kq)
+                            bool Footer_CumDeltaHistogram_Height_accepted = Process_Variable(ref TorraVia.Footer_CumDeltaHistogram_Height, value, Settings_Footer_CumDeltaHistogram_Height, 1, 3000, 0, "CumDelta Chart Height", set_value, "SummaryIndicatorsSettings");
+                            if (Footer_CumDeltaHistogram_Height_accepted)
                             {
                                 if (TorraVia.Footer_VolumeHistogram_Height < 1)
                                 {
@@ -271,19 +271,19 @@ namespace SolreRa
                                 (Application.Current.MainWindow as TorraVia)!.ResizeWorkspace(true);
                             }
 
-                            return kq;
+                            return Footer_CumDeltaHistogram_Height_accepted;
                         case "Settings_SummaryCellHeight":
-                            bool r4 = Process_Variable(ref TorraVia.summaryheight, value, Settings_SummaryCellHeight, 6, 120, 0, "Summary Cell Height", set_value, "SummaryIndicatorsSettings");
+                            bool summaryheight_accepted = Process_Variable(ref TorraVia.summaryheight, value, Settings_SummaryCellHeight, 6, 120, 0, "Summary Cell Height", set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.TimePanel(true);
-                            return r4;
+                            return summaryheight_accepted;
                         case "Settings_SummaryMinFontSize":
-                            bool r5 = Process_Variable(ref TorraVia.MinSummaryFontSize, value, Settings_SummaryMinFontSize, 5, 60, 0, "Summary Min Font Size", set_value, "SummaryIndicatorsSettings");
+                            bool MinSummaryFontSize_accepted = Process_Variable(ref TorraVia.MinSummaryFontSize, value, Settings_SummaryMinFontSize, 5, 60, 0, "Summary Min Font Size", set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.TimePanel(true);
-                            return r5;
+                            return MinSummaryFontSize_accepted;
                         case "Settings_SummaryMaxFontSize":
-                            bool r6 = Process_Variable(ref TorraVia.summaryfontsize, value, Settings_SummaryMaxFontSize, 5, 60, 0, "Summary Max Font Size", set_value, "SummaryIndicatorsSettings");
+                            bool summaryfontsize_accepted = Process_Variable(ref TorraVia.summaryfontsize, value, Settings_SummaryMaxFontSize, 5, 60, 0, "Summary Max Font Size", set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.TimePanel(true);
-                            return r6;
+                            return summaryfontsize_accepted;
                         case "Settings_CandleBorderWidth": return Process_Variable(ref TorraVia.CandleBorderWidth, value, Settings_CandleBorderWidth, 0, 5, 5, "Candle Border Width", set_value, ChartColorsSettingsBlock);
                     }
                 }
@@ -386,69 +386,69 @@ namespace SolreRa
                             (Application.Current.MainWindow as TorraVia)!.TimePanel(true);
                             return output2;
                         case "Settings_VolumesIndicator":
-                            bool c1 = Process_Variable(ref TorraVia.Summary_Volume, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Summary_Volume_accepted = Process_Variable(ref TorraVia.Summary_Volume, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Summary_Show_VolumeIndicator(sender);
-                            return c1;
+                            return Summary_Volume_accepted;
                         case "Settings_DeltaIndicator":
-                            bool c2 = Process_Variable(ref TorraVia.Summary_Delta, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Summary_Delta_accepted = Process_Variable(ref TorraVia.Summary_Delta, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Summary_Show_DeltaIndicator(sender);
-                            return c2;
+                            return Summary_Delta_accepted;
                         case "Settings_CumDeltaIndicator":
-                            bool c3 = Process_Variable(ref TorraVia.Summary_CumDelta, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Summary_CumDelta_accepted = Process_Variable(ref TorraVia.Summary_CumDelta, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Summary_Show_CumDeltaIndicator(sender);
-                            return c3;
+                            return Summary_CumDelta_accepted;
                         case "Settings_DeltaMinMaxIndicator":
-                            bool c4 = Process_Variable(ref TorraVia.Summary_DeltaMinMax, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Summary_DeltaMinMax_accepted = Process_Variable(ref TorraVia.Summary_DeltaMinMax, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Summary_Show_DeltaMinMaxIndicator(sender);
-                            return c4;
+                            return Summary_DeltaMinMax_accepted;
                         case "Settings_DateIndicator":
-                            bool c5 = Process_Variable(ref TorraVia.Summary_Date, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Summary_Date_accepted = Process_Variable(ref TorraVia.Summary_Date, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Summary_Show_DateIndicator(sender);
-                            return c5;
+                            return Summary_Date_accepted;
                         case "Settings_TimeIndicator":
-                            bool c6 = Process_Variable(ref TorraVia.Summary_Time, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Summary_Time_accepted = Process_Variable(ref TorraVia.Summary_Time, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Summary_Show_TimeIndicator(sender);
-                            return c6;
+                            return Summary_Time_accepted;
                         case "Settings_FooterVolumesIndicator":
-                            bool c7 = Process_Variable(ref TorraVia.Footer_Volume, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Footer_Volume_accepted = Process_Variable(ref TorraVia.Footer_Volume, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Footer_Show_VolumeIndicator(sender);
-                            return c7;
+                            return Footer_Volume_accepted;
                         case "Settings_FooterDeltaIndicator":
-                            bool c8 = Process_Variable(ref TorraVia.Footer_Delta, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Footer_Delta_accepted = Process_Variable(ref TorraVia.Footer_Delta, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Footer_Show_DeltaIndicator(sender);
-                            return c8;
+                            return Footer_Delta_accepted;
                         case "Settings_FooterCumDeltaIndicator":
-                            bool c9 = Process_Variable(ref TorraVia.Footer_CumDelta, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Footer_CumDelta_accepted = Process_Variable(ref TorraVia.Footer_CumDelta, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Footer_Show_CumDeltaIndicator(sender);
-                            return c9;
+                            return Footer_CumDelta_accepted;
                         case "Settings_FooterDeltaMinMaxIndicator":
-                            bool ca = Process_Variable(ref TorraVia.Footer_DeltaMinMax, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Footer_DeltaMinMax_accepted = Process_Variable(ref TorraVia.Footer_DeltaMinMax, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Footer_Show_DeltaMinMaxIndicator(sender);
-                            return ca;
+                            return Footer_DeltaMinMax_accepted;
                         case "Settings_FooterDateIndicator":
-                            bool cb = Process_Variable(ref TorraVia.Footer_Date, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Footer_Date_accepted = Process_Variable(ref TorraVia.Footer_Date, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Footer_Show_DateIndicator(sender);
-                            return cb;
+                            return Footer_Date_accepted;
                         case "Settings_FooterTimeIndicator":
-                            bool cc = Process_Variable(ref TorraVia.Footer_Time, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Footer_Time_accepted = Process_Variable(ref TorraVia.Footer_Time, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Footer_Show_TimeIndicator(sender);
-                            return cc;
+                            return Footer_Time_accepted;
                         case "Settings_FooterVolumesHistIndicator":
-                            bool cd = Process_Variable(ref TorraVia.Footer_Volume_Histogram, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Footer_Volume_Histogram_accepted = Process_Variable(ref TorraVia.Footer_Volume_Histogram, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Footer_Show_VolumeHistIndicator(sender);
-                            return cd;
+                            return Footer_Volume_Histogram_accepted;
                         case "Settings_FooterDeltaHistIndicator":
-                            bool ce = Process_Variable(ref TorraVia.Footer_Delta_Histogram, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Footer_Delta_Histogram_accepted = Process_Variable(ref TorraVia.Footer_Delta_Histogram, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Footer_Show_DeltaHistIndicator(sender);
-                            return ce;
+                            return Footer_Delta_Histogram_accepted;
                         case "Settings_FooterCumDeltaHistIndicator":
-                            bool cf = Process_Variable(ref TorraVia.Footer_CumDelta_Histogram, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Footer_CumDelta_Histogram_accepted = Process_Variable(ref TorraVia.Footer_CumDelta_Histogram, index == 0 ? 1 : 0, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Footer_Show_CumDeltaHistIndicator(sender);
-                            return cf;
+                            return Footer_CumDelta_Histogram_accepted;
                         case "Settings_Imbalance_Show_OnTheChart":
-                            bool cg = Process_Variable(ref TorraVia.Imbalance_Show_onTheChart, index == 0 ? true : false, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Imbalance_Show_onTheChart_accepted = Process_Variable(ref TorraVia.Imbalance_Show_onTheChart, index == 0 ? true : false, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Imbalance_Indicator_Show(sender);
-                            return cg;
+                            return Imbalance_Show_onTheChart_accepted;
                         case "Settings_Imbalance_OuterBorder": return Process_Variable(ref TorraVia.Imbalance_OutBorder, index == 0 ? true : false, 5, set_value, "SummaryIndicatorsSettings");
                         case "Settings_Imbalance_InnerBorder": return Process_Variable(ref TorraVia.Imbalance_InBorder, index == 0 ? true : false, 5, set_value, "SummaryIndicatorsSettings");
                         case "Settings_Imbalance_Mark": return Process_Variable(ref TorraVia.Imbalance_Mark, index == 0 ? true : false, 5, set_value, "SummaryIndicatorsSettings");
@@ -458,53 +458,53 @@ namespace SolreRa
                         case "Settings_Imbalance_Show_EmptyCell": return Process_Variable(ref TorraVia.Imbalance_Show_EmptyCell, index == 0 ? true : false, 5, set_value, "SummaryIndicatorsSettings");
                         case "Settings_Imbalance_Highlight_OnPOC": return Process_Variable(ref TorraVia.Imbalance_Highlight_OnPOC, index == 0 ? true : false, 5, set_value, "SummaryIndicatorsSettings");
                         case "Settings_Alternative_Imbalance_Show":
-                            bool ch = Process_Variable(ref TorraVia.Alternative_Imbalance_Show, index == 0 ? true : false, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Alternative_Imbalance_Show_accepted = Process_Variable(ref TorraVia.Alternative_Imbalance_Show, index == 0 ? true : false, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Alternative_Imbalance_Indicator_Show(sender);
-                            return ch;
+                            return Alternative_Imbalance_Show_accepted;
                         case "Settings_Alternative_Imbalance_Line": return Process_Variable(ref TorraVia.Alternative_Imbalance_Line, index == 0 ? true : false, 5, set_value, "SummaryIndicatorsSettings");
                         case "Settings_Alternative_Keep_Imbalance_Lines": return Process_Variable(ref TorraVia.Keep_Alternative_Imbalance_Line, index == 0 ? true : false, 5, set_value, "SummaryIndicatorsSettings");
                         case "Settings_Alternative_Imbalance_OnPeaks": return Process_Variable(ref TorraVia.Alternative_Imbalance_OnPeaks, index == 0 ? true : false, 5, set_value, "SummaryIndicatorsSettings");
                         case "Settings_Alternative_Imbalance_Highlight_OnPOC": return Process_Variable(ref TorraVia.Alternative_Imbalance_Highlight_OnPOC, index == 0 ? true : false, 5, set_value, "SummaryIndicatorsSettings");
                         case "Settings_Unfinished_Auctions_Show":
-                            bool ci = Process_Variable(ref TorraVia.Unfinished_Auctions_Show, index == 0 ? true : false, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Unfinished_Auctions_Show_accepted = Process_Variable(ref TorraVia.Unfinished_Auctions_Show, index == 0 ? true : false, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.UnfinishedAuction_Indicator_Show(sender);
-                            return ci;
+                            return Unfinished_Auctions_Show_accepted;
                         case "Settings_VolumeProfile_Show":
-                            bool cj = Process_Variable(ref TorraVia.MarketProfile_Show_onTheChart, index == 0 ? true : false, 0, set_value, "SummaryIndicatorsSettings");
+                            bool MarketProfile_Show_onTheChart_accepted = Process_Variable(ref TorraVia.MarketProfile_Show_onTheChart, index == 0 ? true : false, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.VolumeProfile_Indicator_Show(sender);
-                            return cj;
+                            return MarketProfile_Show_onTheChart_accepted;
                         case "Settings_DeltaProfile_Show":
-                            bool ck = Process_Variable(ref TorraVia.DeltaProfile_Show_onTheChart, index == 0 ? true : false, 0, set_value, "SummaryIndicatorsSettings");
+                            bool DeltaProfile_Show_onTheChart_accepted = Process_Variable(ref TorraVia.DeltaProfile_Show_onTheChart, index == 0 ? true : false, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.DeltaProfile_Indicator_Show(sender);
-                            return ck;
+                            return DeltaProfile_Show_onTheChart_accepted;
                         case "Settings_Profile_Data":
-                            bool cl = Process_Variable(ref TorraVia.ProfilePeriod, index + 1, 0, set_value, "SummaryIndicatorsSettings");
+                            bool ProfilePeriod_accepted = Process_Variable(ref TorraVia.ProfilePeriod, index + 1, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.MarketProfile_Change_Period(sender);
-                            return cl;
+                            return ProfilePeriod_accepted;
                         case "Settings_VolumeProfile_HistogramMode":
-                            bool cm = Process_Variable(ref TorraVia.VolumeProfile_Histogram_Mode, index == 0 ? true : false, 0, set_value, "SummaryIndicatorsSettings");
+                            bool VolumeProfile_Histogram_Mode_accepted = Process_Variable(ref TorraVia.VolumeProfile_Histogram_Mode, index == 0 ? true : false, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.IndicatorsMarketProfile_Restart(sender);
-                            return cm;
+                            return VolumeProfile_Histogram_Mode_accepted;
                         case "Settings_DeltaProfile_HistogramMode":
-                            bool cn = Process_Variable(ref TorraVia.DeltaProfile_Histogram_Mode, index == 0 ? true : false, 0, set_value, "SummaryIndicatorsSettings");
+                            bool DeltaProfile_Histogram_Mode_accepted = Process_Variable(ref TorraVia.DeltaProfile_Histogram_Mode, index == 0 ? true : false, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.IndicatorsMarketProfile_Restart(sender);
-                            return cn;
+                            return DeltaProfile_Histogram_Mode_accepted;
                         case "Settings_Imbalance_TypeData":
-                            bool co = Process_Variable(ref TorraVia.Source_Data, index, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Source_Data_accepted = Process_Variable(ref TorraVia.Source_Data, index, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Imbalance_Change_Options(sender);
-                            return co;
+                            return Source_Data_accepted;
                         case "Settings_Imbalance_CalculateMode":
-                            bool cp = Process_Variable(ref TorraVia.Calculatemode, index, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Calculatemode_accepted = Process_Variable(ref TorraVia.Calculatemode, index, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Imbalance_Change_Options(sender);
-                            return cp;
+                            return Calculatemode_accepted;
                         case "Settings_Alternative_Imbalance_Type_Data":
-                            bool cq = Process_Variable(ref TorraVia.Alternative_Source_Data, index, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Alternative_Source_Data_accepted = Process_Variable(ref TorraVia.Alternative_Source_Data, index, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Imbalance_Change_Options(sender);
-                            return cq;
+                            return Alternative_Source_Data_accepted;
                         case "Settings_Alternative_Imbalance_Calculate_Mode":
-                            bool cr = Process_Variable(ref TorraVia.Alternative_Imbalance_Calculate_Mode, index, 0, set_value, "SummaryIndicatorsSettings");
+                            bool Alternative_Imbalance_Calculate_Mode_accepted = Process_Variable(ref TorraVia.Alternative_Imbalance_Calculate_Mode, index, 0, set_value, "SummaryIndicatorsSettings");
                             (Application.Current.MainWindow as TorraVia)!.Imbalance_Change_Options(sender);
-                            return cr;
+                            return Alternative_Imbalance_Calculate_Mode_accepted;
                     }
                 }
                 catch { }
