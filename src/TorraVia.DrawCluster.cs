@@ -37,15 +37,15 @@ namespace SolreRa
 			if (onlyOne == 0 || MaxValues.Count() == 0) {
 				Recalculate_Session_MaxValues();
 			}
-			int kk = Convert.ToInt32(Math.Round(((double)CANDLES.Count() * (double)TopValue_koef) / 100.0));
-			if (kk == 0) kk = 1;
+			int top_count = Convert.ToInt32(Math.Round(((double)CANDLES.Count() * (double)TopValue_koef) / 100.0));
+			if (top_count == 0) top_count = 1;
 				
 			Workspace.TopValueVolumeSize	= CANDLES.Max(o => o.Value.max_volume_size);
 			Workspace.TopValueDeltaSize		= CANDLES.Max(o => o.Value.max_delta_size);
 			Workspace.TopValueAsk			= CANDLES.Max(o => o.Value.max_ask);
 			Workspace.TopValueBid			= CANDLES.Max(o => o.Value.max_bid);				
-			Workspace.TopValueVolume = CANDLES.OrderByDescending(o => o.Value.max_volume_size).Take(kk).Sum(l => l.Value.max_volume_size) / kk;
-			Workspace.TopValueDelta = CANDLES.OrderByDescending(o => o.Value.max_delta_size).Take(kk).Sum(l => l.Value.max_delta_size) / kk;
+			Workspace.TopValueVolume = CANDLES.OrderByDescending(o => o.Value.max_volume_size).Take(top_count).Sum(l => l.Value.max_volume_size) / top_count;
+			Workspace.TopValueDelta = CANDLES.OrderByDescending(o => o.Value.max_delta_size).Take(top_count).Sum(l => l.Value.max_delta_size) / top_count;
 			
 			int FirstVisibleBarIDX = -1;
 

@@ -52,16 +52,16 @@ namespace SolreRa
 
             ResetChartData(); SetData(Workspace.StartDate, 0);
 
-            string tft = "";
+            string timeframe_name = "";
 
-            if (StringToInteger(Workspace.CURRENT_TIMEFRAME) < 60) tft = "M" + Workspace.CURRENT_TIMEFRAME;
-            if (StringToInteger(Workspace.CURRENT_TIMEFRAME) >= 60) tft = "H" + (StringToInteger(Workspace.CURRENT_TIMEFRAME) / 60).ToString();
-            if (StringToInteger(Workspace.CURRENT_TIMEFRAME) == 1440) tft = "D1";
-            if (StringToInteger(Workspace.CURRENT_TIMEFRAME) == 10080) tft = "W1";
+            if (StringToInteger(Workspace.CURRENT_TIMEFRAME) < 60) timeframe_name = "M" + Workspace.CURRENT_TIMEFRAME;
+            if (StringToInteger(Workspace.CURRENT_TIMEFRAME) >= 60) timeframe_name = "H" + (StringToInteger(Workspace.CURRENT_TIMEFRAME) / 60).ToString();
+            if (StringToInteger(Workspace.CURRENT_TIMEFRAME) == 1440) timeframe_name = "D1";
+            if (StringToInteger(Workspace.CURRENT_TIMEFRAME) == 10080) timeframe_name = "W1";
 
 
             if(Instrument != "")
-            this.Title = Instrument + ", " + tft;
+            this.Title = Instrument + ", " + timeframe_name;
 
             if(KeyMoving != null)
                 KeyMoving.Focus();
