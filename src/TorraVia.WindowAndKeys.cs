@@ -533,18 +533,7 @@ namespace SolreRa
         }
         public void MarketProfile_Indicator_Show(object sender)
         {
-            if (indicators != null)
-            {
-                if (MarketProfile_Show_onTheChart)
-                    indicators.VolumeProfileOnButton_Click(sender, null);
-                else
-                    indicators.VolumeProfileOffButton_Click(sender, null);
-            }
-            else
-            {
-                IndicatorsMarketProfile_Restart(sender);
-                MarketProfilePoint_Tip();
-            }
+            VolumeProfile_Indicator_Show(sender);
         }
         public void MarketProfile_Change_Period(object sender)
         {
